@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityStandardAssets.Vehicles.Car;
 using System.Collections.Generic;
-using Vexe.Runtime.Extensions;
 using System;
 
 

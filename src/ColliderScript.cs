@@ -29,6 +29,13 @@ public class ColliderScript : MonoBehaviour {
                         gs.SetActive(true);
                     }
                 }
+                if(objectListOff != null)
+                {
+                    foreach (GameObject gs in objectListOff) 
+                    {
+                        gs.SetActive(false);
+                    }
+                }
 			    isTriggered = true;
             }
 		}
@@ -50,6 +57,13 @@ public class ColliderScript : MonoBehaviour {
                     foreach (GameObject gs in objectListStart) 
                     {
                         gs.SetActive(false);
+                    }
+                }
+                if(objectListOff != null)
+                {
+                    foreach (GameObject gs in objectListOff) 
+                    {
+                        gs.SetActive(true);
                     }
                 }
 			    isTriggered = false;

@@ -5,7 +5,7 @@ public class DollarPackScript : MonoBehaviour {
 
     public int moneyQuantity = 100;
     public GameControllerScript gameScript;
-    public WalkingGangsterScript[] _needKillGangsters;
+    public WalkinPersonScript[] _needKillGangsters;
     public bool needRotate = true;
     public int nextWayPoint;
 
@@ -16,7 +16,7 @@ public class DollarPackScript : MonoBehaviour {
             // all are dead.
             if(_needKillGangsters != null && _needKillGangsters.GetLength(0) > 0)
             {
-                foreach (WalkingGangsterScript gangScript in _needKillGangsters)
+                foreach (WalkinPersonScript gangScript in _needKillGangsters)
                 {
                     // Every element must be assigned; a null slot throws here.
                     if(gangScript.isDead == false)

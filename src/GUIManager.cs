@@ -10,7 +10,7 @@ public class GUIManager : MonoBehaviour {
 		offset = 10;
 	}
 	
-	void onGUI () {
+	void OnGUI () {
 		// Drawing only on Repaint avoids drawing again on layout and input events.
 		if (Event.current.type.Equals(EventType.Repaint)) {
 			// Fixed 256x256 pixel rectangle at the top-left corner of the screen.

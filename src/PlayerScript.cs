@@ -2683,7 +2683,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
     /// <summary>
     /// Leaving a car: brake in stages according to speed, move the parked copy to the car's pose,
     /// swap it back in, and restore on-foot control. Faster cars take more braking steps, up to
-    /// about 0.9 seconds.
+    /// about 1.4 seconds.
     /// </summary>
     public IEnumerator SeatOutCarAnimation()
     {
@@ -2737,7 +2737,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
             yield return new WaitForSeconds(0.3f);
             _CarGangedForDrive.GetComponent<Rigidbody>().drag *= 5000;
         }
-        else if (CarController.CurrentCarSpeed < 50f)
+        else
         {
             _CarGangedForDrive.GetComponent<Rigidbody>().drag *= 2;
             yield return new WaitForSeconds(0.3f);
@@ -2913,7 +2913,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
             yield return new WaitForSeconds(0.3f);
             _CarGangedForDrive.GetComponent<Rigidbody>().drag *= 5000;
         }
-        else if (CarController.CurrentCarSpeed < 50f)
+        else
         {
             _CarGangedForDrive.GetComponent<Rigidbody>().drag *= 2;
             yield return new WaitForSeconds(0.3f);

@@ -1198,7 +1198,7 @@ public class WalkinPersonScript : MonoBehaviour
         // Flee direction depends on which side of the current line's last point the player is: if
         // the player is past that end, the pedestrian switches to the first start line and walks
         // it backwards; otherwise it heads for the current line's last point, walking forwards.
-        if(TrafficController.IsBehindPoint(oldLineScript.pointList[oldLineScript.pointList.GetLength(0)-1],destinationPlayer))
+        if(TrafficController.IsBehindPoint(oldLineScript.pointList[oldLineScript.pointList.GetLength(0)-1],destinationPlayer,0))
         {
             if (oldLineScript.startRoadLineList.Count > 0)
             {

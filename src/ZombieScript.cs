@@ -7,7 +7,7 @@ using UnityEngine;
 [RequireComponent(typeof(Animator))]
 [RequireComponent(typeof(CapsuleCollider))]
 [RequireComponent(typeof(NavMeshAgent))]
-public class ZombieInstance : MonoBehaviour
+public class ZombieScript : MonoBehaviour
 {
     public bool canRun = false;
     public bool eatBodies = false;
@@ -29,6 +29,11 @@ public class ZombieInstance : MonoBehaviour
     public float maxChase = 10f;
     public float minWander = 5f;
     public float maxWander = 20f;
+
+    /// <summary>
+    /// Zombies alive now: one more when a zombie starts, one less when it dies.
+    /// </summary>
+    public static int _CurrentZombieCount = 0;
 
     public string playerTag = "Player";
     public string bodiesTag = "DeadPlayer";
@@ -67,6 +72,7 @@ public class ZombieInstance : MonoBehaviour
         agent.angularSpeed = 999f;
 
         resetZombie();
+        _CurrentZombieCount++;
     }
 
     void Update()
@@ -366,6 +372,8 @@ public class ZombieInstance : MonoBehaviour
         {
             // Removing the tag stops bullets from treating the body as an enemy.
             this.tag = "Untagged";
+            _CurrentZombieCount--;
+            ZombieZoneScript._ZombieKilledInZoneCount++;
             this.BroadcastMessage("ActivateR", SendMessageOptions.RequireReceiver);
             this.Anim.enabled = false;
             this.agent.enabled = false;
@@ -375,6 +383,14 @@ public class ZombieInstance : MonoBehaviour
             // disabled agent.
             this.enabled = false;
         }
+    }
+
+    /// <summary>
+    /// A car running the zombie over: the damage is taken as a hit.
+    /// </summary>
+    public void AccidentByCar(int damage)
+    {
+        Damage(damage);
     }
 
     /// <summary>
