@@ -63,6 +63,14 @@ public static class SceneKit
         return t;
     }
 
+    /// <summary>A UI image under parent, with the tag the control switch reads (CarControl, PersonControl, TankControl).</summary>
+    public static UnityEngine.UI.Image Img(string name, Transform parent, string tag = "Untagged")
+    {
+        GameObject go = Ui(name, parent);
+        go.tag = tag;
+        return go.AddComponent<UnityEngine.UI.Image>();
+    }
+
     /// <summary>Children of parent as an array of their transforms.</summary>
     public static Transform[] Points(Transform parent)
     {

@@ -125,7 +125,7 @@ namespace UnityEngine
             Time.frameCount++;
             foreach (MonoBehaviour mb in Live<MonoBehaviour>())
             {
-                if (!mb.started && mb.awoken)
+                if (!mb.started && mb.awoken && mb.enabledValue && !mb.destroyed && mb.gameObject.activeInHierarchy)
                 {
                     mb.started = true;
                     Call(mb, "Start", null, false);
