@@ -356,7 +356,7 @@ public static class CityWorld
     }
 
     /// <summary>An ordinary car that can be stolen: nav car with a driver; its drive car is made beside it by DriveCar.</summary>
-    static CarScript NavCar(string name, Transform parent, Vector3 position)
+    public static CarScript NavCar(string name, Transform parent, Vector3 position)
     {
         CarScript car = NavCarBody(name, parent, position, false);
         car.isCanBlow = true;
@@ -368,7 +368,7 @@ public static class CityWorld
     }
 
     /// <summary>The drive side of a car, tagged "Player": CarController, Rigidbody, CarPlayerScript, a body box and a front capsule, a door and a driver.</summary>
-    static CarPlayerScript DriveCar(string name, Transform parent, Vector3 position, CarScript nav)
+    public static CarPlayerScript DriveCar(string name, Transform parent, Vector3 position, CarScript nav)
     {
         GameObject go = Obj(name, parent, position, "Player");
         Rigidbody body = go.AddComponent<Rigidbody>();
@@ -471,11 +471,13 @@ public static class CityWorld
         TankTrigger("RightTrigger", t, new Vector3(2.5f, 1f, 0f), new Vector3(1.5f, 2f, 6f));
         TankTrigger("MiddleTrigger", t, new Vector3(0f, 1f, 4.5f), new Vector3(3f, 2f, 2f));
 
+        // The turret model's axes: its local -y runs along the barrel (forward), its local z is up.
+        // TankShoot fires the shell along its -up from the turret's own rotation.
         GameObject head = MeshObj("TankHead", t, new Vector3(0f, 2.2f, 0f));
-        GameObject muzzle = Obj("TankMuzzle", head.transform, new Vector3(0f, 0.2f, 4f));
+        head.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
+        GameObject muzzle = Obj("TankMuzzle", head.transform, new Vector3(0f, -4f, 0.2f));
         muzzle.AddComponent<ParticleSystem>();
-        GameObject shell = MeshObj("TankShell", head.transform, new Vector3(0f, 0.2f, 3.5f));
-        shell.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
+        GameObject shell = MeshObj("TankShell", head.transform, new Vector3(0f, -3.5f, 0.2f));
         Rigidbody shellBody = shell.AddComponent<Rigidbody>();
         shellBody.isKinematic = true;
         shellBody.useGravity = false;

@@ -22,7 +22,7 @@ public static class ZombieScene
         GameObject level = Obj("ZombieLevel", null, Vector3.zero);
         Transform t = level.transform;
 
-        // The player's world fields: no traffic here, so an empty car root, the helicopter, the
+        // The player's world fields: no traffic here, so a car root with one parked car, the helicopter, the
         // zones and a police car that stay off unless the wanted level calls them.
         ps.cars = Obj("Cars", t, Vector3.zero);
         ps.helicopter = Obj("Helicopter", t, new Vector3(0f, 30f, 0f));
@@ -31,6 +31,11 @@ public static class ZombieScene
         ps.policeCarFirstAdditional = CityWorld.PoliceCar("PoliceCarFirstAdditional", ps.cars.transform, new Vector3(-60f, 0f, 0f), 2, out officers).gameObject;
         ps.policeCarFirstAdditional.SetActive(false);
         ps.policeCarAdditional = new GameObject[0];
+        // A stealable car parked near the start (as in the city), to run zombies over.
+        Transform parked = Obj("ParkedCarPair", ps.cars.transform, new Vector3(8f, 0f, -8f)).transform;
+        CarPlayerScript drive = CityWorld.DriveCar("ParkedCarDrive", parked, Vector3.zero, CityWorld.NavCar("ParkedCar", parked, Vector3.zero));
+        drive.GetComponent<UnityStandardAssets.Vehicles.Car.CarController>().steeringStick = ps.joystickCarScript;
+        drive.carSppedText = ps.carSppedText.GetComponent<UnityEngine.UI.Text>();
         // The player's shot stops at a building (BulletScript) here.
         ps.bullet.AddComponent<BulletScript>();
         Obj("CarRadarPoint", t, new Vector3(0f, 1f, 10f));

@@ -52,7 +52,7 @@ public static class Play
                     if (first)
                     {
                         object value = f.GetValue(null);
-                        startValues[f] = value is IList list ? (object)new ArrayList(list) : value;
+                        startValues[f] = value is Array array ? array.Clone() : value is IList list ? (object)new ArrayList(list) : value;
                     }
                     else
                     {
@@ -67,7 +67,7 @@ public static class Play
                         }
                         else
                         {
-                            f.SetValue(null, start);
+                            f.SetValue(null, start is Array array ? array.Clone() : start);
                         }
                     }
                 }

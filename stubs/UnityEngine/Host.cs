@@ -304,12 +304,12 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (Component c in go.GetComponentsInChildren<Component>(true))
+            if (!active)
             {
-                if (c.gameObject != go && !c.gameObject.activeSelf)
-                {
-                    continue;
-                }
+                Physics.Deactivated(go);
+            }
+            foreach (Component c in go.components.ToArray())
+            {
                 if (!(c is MonoBehaviour mb))
                 {
                     continue;
@@ -332,6 +332,13 @@ namespace UnityEngine
                         Call(mb, "OnDisable", null, false);
                     }
                     mb.StopAllCoroutines();
+                }
+            }
+            foreach (Transform child in go.transform.children.ToArray())
+            {
+                if (child.gameObject.activeSelf)
+                {
+                    ActivationChanged(child.gameObject, active);
                 }
             }
         }

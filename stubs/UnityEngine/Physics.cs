@@ -252,6 +252,21 @@ namespace UnityEngine
 
         private static HashSet<Pair> touching = new HashSet<Pair>(new PairComparer());
         private static HashSet<Pair> touchingNow = new HashSet<Pair>(new PairComparer());
+        private static readonly List<Pair> dropped = new List<Pair>();
+
+        // An object switched off leaves its pairs: their exits go at the next step, and touching
+        // again after it is switched back on is a new enter.
+        internal static void Deactivated(GameObject go)
+        {
+            foreach (Pair p in new List<Pair>(touching))
+            {
+                if (p.a.transform.IsChildOf(go.transform) || p.b.transform.IsChildOf(go.transform))
+                {
+                    touching.Remove(p);
+                    dropped.Add(p);
+                }
+            }
+        }
 
         internal static void Step(float dt)
         {
@@ -300,7 +315,8 @@ namespace UnityEngine
                 }
             }
 
-            List<Pair> exits = new List<Pair>();
+            List<Pair> exits = new List<Pair>(dropped);
+            dropped.Clear();
             foreach (Pair p in touching)
             {
                 if (!touchingNow.Contains(p))
@@ -332,10 +348,11 @@ namespace UnityEngine
             }
         }
 
-        // To the collider's object and, when its body sits on another object, to that one too.
+        // To the collider's object and, when its body sits on another object, to that one too; not
+        // once either collider was switched off by an earlier message of this step.
         private static void Send(Collider self, Collider other, string message)
         {
-            if (self == null || !self.gameObject.activeInHierarchy)
+            if (self == null || !self.gameObject.activeInHierarchy || message == "OnTriggerEnter" && (!self.enabled || !other.enabled || !other.gameObject.activeInHierarchy))
             {
                 return;
             }

@@ -45,7 +45,19 @@ namespace UnityEngine
         public Quaternion localRotation
         {
             get { return localRotationValue; }
-            set { localRotationValue = value; }
+            set { localRotationValue = NormalizeSafe(value); }
+        }
+
+        // Unity keeps a transform's rotation a unit quaternion: a set value is normalized, and one of
+        // zero length (such as new Quaternion(0, 0, 0, 0)) becomes the identity.
+        private static Quaternion NormalizeSafe(Quaternion q)
+        {
+            float length = Mathf.Sqrt(Quaternion.Dot(q, q));
+            if (length < 1e-5f)
+            {
+                return Quaternion.identity;
+            }
+            return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
         }
 
         public Vector3 localScale
@@ -68,7 +80,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue; }
-            set { localRotationValue = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+            set { localRotationValue = NormalizeSafe(parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value); }
         }
 
         public Vector3 eulerAngles
@@ -108,6 +120,18 @@ namespace UnityEngine
         public Transform root
         {
             get { return parentValue == null ? this : parentValue.root; }
+        }
+
+        public bool IsChildOf(Transform ancestor)
+        {
+            for (Transform t = this; t != null; t = t.parentValue)
+            {
+                if (t == ancestor)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public int childCount

@@ -1,0 +1,194 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GameControllerTests
+{
+    [Fact]
+    public void MissionTextArrowAndRadarFollowTheNextWayPoint()
+    {
+        Play.Start();
+        Host.Run(1f);
+
+        Program.Control("GameController SetNextWayPoint 2");
+        Host.Run(0.5f);
+
+        Assert.Equal(TalkigsScript.Mission4String[0], Play.Get<Text>("MissionText").text);
+        Assert.False(Play.Object("MissionTarget0").activeSelf);
+        Assert.True(Play.Object("MissionTarget2").activeSelf);
+        Assert.Equal(2, ArrowScript.currentWayPoint);
+        Assert.Equal("MissionTarget2", RadarScript.trackedObjects[1].transform.parent.name);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AHouseTalkWithoutExitDoorEndsBackInTheCityWithTheNextWayPoint()
+    {
+        Play.Start();
+        Host.Run(1f);
+        GameObject player = Play.Object("MainPlayer");
+        GameObject door = Play.Object("DoorHouse1");
+
+        player.transform.position = door.transform.position;
+        Host.Run(1f);
+
+        Assert.True(Play.Object("House1").activeSelf);
+        Assert.False(Play.Object("City").activeSelf);
+        Assert.False(Play.Get<ETCJoystick>("JoystickWalk").enabled);
+
+        Host.Run(4f);
+
+        Assert.Equal(2, GameControllerScript._currentWayPoint);
+        Assert.Equal(TalkigsScript.Mission4String[0], Play.Get<Text>("MissionText").text);
+        Assert.True(Play.Object("City").activeSelf);
+        Assert.False(Play.Object("House1").activeSelf);
+        Assert.Equal(door.transform.Find("PointIn").position, player.transform.position);
+        Assert.True(Play.Get<ETCJoystick>("JoystickWalk").enabled);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AHouseTalkWithExitDoorKeepsThePlayerInsideUntilTheExitDoor()
+    {
+        Play.Start();
+        Host.Run(1f);
+        GameObject player = Play.Object("MainPlayer");
+
+        player.transform.position = Play.Object("DoorHouse2").transform.position;
+        Host.Run(5f);
+
+        Assert.Equal(3, GameControllerScript._currentWayPoint);
+        Assert.Equal(TalkigsScript.Mission5String[0], Play.Get<Text>("MissionText").text);
+        Assert.True(Play.Object("House2").activeSelf);
+        Assert.False(Play.Object("City").activeSelf);
+        Assert.True(Play.Get<ETCJoystick>("JoystickWalk").enabled);
+
+        player.transform.position = Play.Object("DoorHouseExit4").transform.position;
+        Host.Run(0.5f);
+
+        Assert.Equal(4, GameControllerScript._currentWayPoint);
+        Assert.True(Play.Object("City").activeSelf);
+        Assert.False(Play.Object("House2").activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void ASavedGameComesBackWithItsMoneyAndPlayTime()
+    {
+        Play.Start();
+        Host.Run(30f);
+        Play.Get<PlayerScript>("MainPlayer").UpdateTextMoney(250, false);
+
+        Program.Control("GameController SaveGame true");
+        string save = Application.persistentDataPath + "/savedGamesgta1.gd";
+        Assert.True(File.Exists(save));
+        byte[] saved = File.ReadAllBytes(save);
+
+        // The next run of the game: fresh statics, the save file back in its folder.
+        Play.Start();
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllBytes(save, saved);
+        Host.LoadScene(0);
+        Host.Run(5f);
+
+        Assert.Equal("$ 250", Play.Get<Text>("MoneyText").text);
+        Assert.Equal("00:34", Play.Get<Text>("TimeText").text);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AfterGameOverTheReloadedCityStartsAFreshGame()
+    {
+        Play.Start();
+        Host.Run(1f);
+        GameObject player = Play.Object("MainPlayer");
+        player.transform.position = Play.Object("BatPickup").transform.position;
+        Host.Run(0.5f);
+        player.GetComponent<PlayerScript>().UpdateTextMoney(250, false);
+        Program.Control("GameController SetNextWayPoint 5");
+        Assert.True(PlayerScript._IsGotBat);
+
+        GameControllerScript.SetGameOver(true);
+        Host.LoadScene(0);
+        Host.Run(1f);
+
+        Assert.Equal("$ 0", Play.Get<Text>("MoneyText").text);
+        Assert.Equal(TalkigsScript.Mission1String[0], Play.Get<Text>("MissionText").text);
+        Assert.False(PlayerScript._IsGotBat);
+        Assert.Equal(100, PlayerScript.currentHealth);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EveryMenuIsLabelledInRussianWhenTheLanguageIsRussian()
+    {
+        Play.Start();
+        Host.Run(1f);
+        GameControllerScript._currentLang = 1;
+        GameControllerScript._IsAdsDisabled = true;
+
+        string[] menus = { "MainMenu", "OptionsMenu", "SelectLanguageMenu", "ShopMenu", "DeleteGameYesNoMenu",
+            "HospitalYesNoMenu", "PizzaYesNoMenu", "GasStationYesNoMenu", "MapMenu" };
+        foreach (string menu in menus)
+        {
+            Program.Control(menu + " SetText");
+        }
+
+        object[,] labels =
+        {
+            { "MainMenuTitle", TalkigsScript.GameMenuString }, { "PlayGameText", TalkigsScript.PlayGameString },
+            { "OptionsText", TalkigsScript.OptionsString }, { "ExitGameText", TalkigsScript.ExitGameString },
+            { "MapGameText", TalkigsScript.MapGameString },
+            { "OptionsTitle", TalkigsScript.GameMenuOptionsString }, { "LanguageText", TalkigsScript.LanguageString },
+            { "DeleteGameText", TalkigsScript.DeleteGameString }, { "OptionsReturnText", TalkigsScript.ReturnString },
+            { "SelectLanguageTitle", TalkigsScript.GameLanguageString }, { "LangEngText", TalkigsScript.GameLanguageEngString },
+            { "LangRusText", TalkigsScript.GameLanguageRusString }, { "LangEspText", TalkigsScript.GameLanguageEspString },
+            { "SelectLanguageReturnText", TalkigsScript.ReturnString },
+            { "ShopTitle", TalkigsScript.GameMenuOptionsString }, { "RestoreText", TalkigsScript.GameRestorePurchasesString },
+            { "ShopReturnText", TalkigsScript.ReturnString },
+            { "DeleteGameTitle", TalkigsScript.DeleteGameString }, { "DeleteGameYesText", TalkigsScript.YesString },
+            { "DeleteGameNoText", TalkigsScript.NoString },
+            { "HospitalTitle", TalkigsScript.HospitalCureAskString }, { "HospitalYesText", TalkigsScript.YesString },
+            { "HospitalNoText", TalkigsScript.NoString },
+            { "PizzaTitle", TalkigsScript.PizzaEatAskString }, { "PizzaYesText", TalkigsScript.YesString },
+            { "PizzaNoText", TalkigsScript.NoString },
+            { "GasStationTitle", TalkigsScript.GasStationAskString }, { "GasStationYesText", TalkigsScript.YesString },
+            { "GasStationNoText", TalkigsScript.NoString },
+            { "MapReturnText", TalkigsScript.ReturnString }, { "MapHospitalText", TalkigsScript.HospitalString },
+            { "MapPoliceText", TalkigsScript.PoliceString }, { "MapPizzaText", TalkigsScript.PizzaString },
+            { "MapGasStationText", TalkigsScript.HasString }, { "MapYourPositionText", TalkigsScript.YourPositionString },
+            { "MapNextMissionText", TalkigsScript.NextMissiionString }, { "MapDrugDealerText", TalkigsScript.DrugDealerString },
+            { "MapOfficeText", TalkigsScript.OfficeString }, { "MapMarketText", TalkigsScript.MarketString },
+            { "MapSupermarketText", TalkigsScript.SupermarketString }, { "MapWarehouseText", TalkigsScript.WarehouseString },
+            { "MapFactoryText", TalkigsScript.FactoryString }, { "MapTankText", TalkigsScript.TankString },
+        };
+        for (int i = 0; i < labels.GetLength(0); i++)
+        {
+            Assert.Equal(((string[])labels[i, 1])[1], Play.Get<Text>((string)labels[i, 0]).text);
+        }
+        Assert.Equal(TalkigsScript.GameShopString[1] + " (" + TalkigsScript.GamePurchasedString[1] + ")", Play.Get<Text>("ShopText").text);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TheMenuAndTheGameCanvasesSwapPlaces()
+    {
+        Play.Start();
+        Host.Run(1f);
+
+        Program.Control("GameController SwitchToMenuMain");
+        Host.Step();
+
+        Assert.True(Play.Object("CanvasMenuMain").activeSelf);
+        Assert.False(Play.Object("CanvasGame").activeSelf);
+        Assert.Equal(TalkigsScript.PlayGameString[0], Play.Get<Text>("PlayGameText").text);
+
+        Program.Control("GameController SwitchToGameMain");
+        Host.Step();
+
+        Assert.False(Play.Object("CanvasMenuMain").activeSelf);
+        Assert.True(Play.Object("CanvasGame").activeSelf);
+        Assert.Empty(Host.Errors);
+    }
+}
