@@ -55,7 +55,6 @@ namespace UnityEngine
             Time.time = 0f;
             Time.fixedTime = 0f;
             Time.deltaTime = 0f;
-            Time.frameCount = 0;
             fixedAccumulator = 0f;
             Quit = false;
             pendingScene = null;
@@ -122,7 +121,6 @@ namespace UnityEngine
         {
             Time.deltaTime = FrameTime;
             Time.time += FrameTime;
-            Time.frameCount++;
             foreach (MonoBehaviour mb in Live<MonoBehaviour>())
             {
                 if (!mb.started && mb.awoken && mb.enabledValue && !mb.destroyed && mb.gameObject.activeInHierarchy)

@@ -87,7 +87,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1f;
         public float drag = 0f;
         public float angularDrag = 0.05f;

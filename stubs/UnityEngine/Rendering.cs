@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
         public bool useOcclusionCulling = true;
 
         // Perspective projection through the camera: x, y in 0..1 across the view, z the distance

@@ -5,11 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
 
     public class Transform : Component, IEnumerable
     {
@@ -89,12 +84,6 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotationValue.eulerAngles; }
-            set { localRotationValue = Quaternion.Euler(value); }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
@@ -161,11 +150,6 @@ namespace UnityEngine
             return children.ToArray().GetEnumerator();
         }
 
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentValue)
@@ -216,11 +200,6 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
         public void LookAt(Transform target)
         {
             LookAt(target.position);
@@ -237,34 +216,12 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulerAngles)
         {
-            Rotate(eulerAngles, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulerAngles, Space relativeTo)
-        {
-            if (relativeTo == Space.Self)
-            {
-                localRotationValue = localRotationValue * Quaternion.Euler(eulerAngles);
-            }
-            else
-            {
-                rotation = Quaternion.Euler(eulerAngles) * rotation;
-            }
+            localRotation = localRotationValue * Quaternion.Euler(eulerAngles);
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position += TransformDirection(translation);
+            Rotate(new Vector3(xAngle, yAngle, zAngle));
         }
     }
 
