@@ -403,6 +403,20 @@ namespace UnityEngine
         {
             return a + (b - a) * Clamp01(t);
         }
+
+        public static float Repeat(float t, float length)
+        {
+            return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
+        }
+
+        // Shortest difference between two angles in degrees, -180..180.
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = Repeat(target - current, 360f);
+            if (delta > 180f)
+                delta -= 360f;
+            return delta;
+        }
     }
 
     // One random sequence for the whole engine, seeded by InitState (seed 0 until then).
