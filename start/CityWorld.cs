@@ -113,6 +113,18 @@ public static class CityWorld
         p.tank = NavTank("Tank", tankPair, Vector3.zero);
         p.tankDrive = DriveTank("TankDrive", tankPair, Vector3.zero, p.tank, out p.tankShoot);
 
+        // The mission cars (CarPlayerScript.MissionNumber 8, 18, 21), to be driven into doors 11, 27
+        // and 35: each stands a few metres south of the mission target before the one it starts (at
+        // CityScene's doors 9, 25 and 33), beyond the radar's 30 m from the start and the parked car.
+        int[] missions = { 8, 18, 21 };
+        Vector3[] missionSpots = { new Vector3(-8f, 0f, -38f), new Vector3(-4f, 0f, -58f), new Vector3(-12f, 0f, 32f) };
+        for (int i = 0; i < 3; i++)
+        {
+            Transform pair = Obj("MissionCar" + missions[i] + "Pair", cars, missionSpots[i]).transform;
+            CarScript nav = NavCar("MissionCar" + missions[i], pair, Vector3.zero);
+            DriveCar("MissionCar" + missions[i] + "Drive", pair, Vector3.zero, nav).MissionNumber = missions[i];
+        }
+
         // Police cars that the wanted level calls in; off until then.
         PoliceWalkScript[] officers;
         p.policeCarFirstAdditional = PoliceCar("PoliceCarFirstAdditional", cars, new Vector3(-90f, 0f, 0f), 2, out officers).gameObject;

@@ -191,4 +191,58 @@ public class GameControllerTests
         Assert.True(Play.Object("CanvasGame").activeSelf);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void StealingMissionCar8SetsWayPoint10AndDrivingItIntoDoor11EndsInTheHouseTalk()
+    {
+        Play.Start();
+        Host.Run(1f);
+        GameObject player = Play.Object("MainPlayer");
+        CarScript car = Play.Get<CarScript>("MissionCar8");
+        Transform drive = Play.Object("MissionCar8Drive").transform;
+        Transform door = Play.Object("DoorHouse11").transform;
+
+        // Beside the car, the stick walks the player into it; the car button takes it.
+        player.transform.position = car.transform.position + new Vector3(-4f, 0f, 0f);
+        Program.Control("stick 1 0");
+        for (int i = 0; i < 200 && !car._IsReadyForGanged; i++)
+        {
+            Host.Step();
+        }
+        Program.Control("release");
+        Program.Control("MainPlayer SitInCar");
+        for (int i = 0; i < 500 && !PlayerScript._IsCarControll; i++)
+        {
+            Host.Step();
+        }
+
+        Assert.True(PlayerScript._IsCarControll);
+        Assert.Equal(10, GameControllerScript._currentWayPoint);
+        Assert.Equal(TalkigsScript.Mission2String[0], Play.Get<Text>("MissionText").text);
+        Assert.True(Play.Object("MissionTarget10").activeSelf);
+
+        // Set just before door 11, facing it, the gas pedal drives the car in.
+        drive.position = door.position - new Vector3(0f, 0f, 8f);
+        drive.rotation = Quaternion.identity;
+        Program.Control("MainPlayer StartDrive true");
+        for (int i = 0; i < 500 && door.GetComponent<BoxCollider>().enabled; i++)
+        {
+            Host.Step();
+        }
+        Program.Control("MainPlayer StopDrive");
+        Host.Run(5f);
+
+        Assert.False(PlayerScript._IsCarControll);
+        Assert.True(Play.Object("House11").activeSelf);
+        Assert.False(Play.Object("City").activeSelf);
+        Assert.Equal(Play.Object("House11").transform.Find("SpawnPoint").position, player.transform.position);
+
+        Host.Run(4f);
+
+        Assert.Equal(12, GameControllerScript._currentWayPoint);
+        Assert.True(Play.Object("City").activeSelf);
+        Assert.False(Play.Object("House11").activeSelf);
+        Assert.Equal(door.Find("PointIn").position, player.transform.position);
+        Assert.Empty(Host.Errors);
+    }
 }
