@@ -123,7 +123,7 @@ public class GameControllerScript : MonoBehaviour {
         save._isActive = isActive;
 
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(Application.persistentDataPath + "/savedGamesgta1.gd");
+        FileStream file = File.Create(savePath);
         bf.Serialize(file, save);
         file.Close();
     }

@@ -118,26 +118,20 @@ public class PoliceWalkScript : MonoBehaviour
         }
     }
 
-    public IEnumerator SetShoot()
+    private IEnumerator SetShoot()
     {
-        if (!isShooting)
-        {
-            isShooting = true;
-            _IsStartShootingTrigger = true;
-            PlayerScript._IsPoliceSuround = true;
-            anim.SetTrigger("Shoot");
-            yield return new WaitForSeconds(0.2f);
-            // The bullet is shown for 0.25 s; its trigger hits the player in front.
-            bullet.SetActive(true);
-            if (shootAudio != null)
-            {
-                shootAudio.Play();
-            }
-            yield return new WaitForSeconds(0.25f);
-            bullet.SetActive(false);
-            yield return new WaitForSeconds(1.4f);
-            isShooting = false;
-        }
+        isShooting = true;
+        _IsStartShootingTrigger = true;
+        PlayerScript._IsPoliceSuround = true;
+        anim.SetTrigger("Shoot");
+        yield return new WaitForSeconds(0.2f);
+        // The bullet is shown for 0.25 s; its trigger hits the player in front.
+        bullet.SetActive(true);
+        shootAudio.Play();
+        yield return new WaitForSeconds(0.25f);
+        bullet.SetActive(false);
+        yield return new WaitForSeconds(1.4f);
+        isShooting = false;
     }
 
     private void OnTriggerEnter(Collider other)

@@ -12,8 +12,11 @@ public abstract class RadarMarkersScript : MonoBehaviour
     /// </summary>
     public GameObject markerPrefab;
 
+    /// <summary>
+    /// One marker per entry of the tracked list, in its order: PlayerScript refills the list and
+    /// calls createRadarObjects at once.
+    /// </summary>
     private List<GameObject> markers = new List<GameObject>();
-    private List<GameObject> markerTargets = new List<GameObject>();
 
     /// <summary>
     /// The static list of the derived class, which PlayerScript fills.
@@ -32,7 +35,6 @@ public abstract class RadarMarkersScript : MonoBehaviour
             Destroy(marker);
         }
         markers.Clear();
-        markerTargets.Clear();
 
         foreach (GameObject tracked in GetTrackedObjects())
         {
@@ -46,7 +48,6 @@ public abstract class RadarMarkersScript : MonoBehaviour
                 marker = new GameObject("RadarMarker");
             }
             markers.Add(marker);
-            markerTargets.Add(tracked);
         }
         UpdateMarkers();
     }
@@ -58,21 +59,16 @@ public abstract class RadarMarkersScript : MonoBehaviour
 
     private void UpdateMarkers()
     {
+        List<GameObject> tracked = GetTrackedObjects();
         for (int i = 0; i < markers.Count; i++)
         {
             // A target that is gone (Find found nothing, or it was destroyed) counts as inactive.
-            if (IsShown() && markerTargets[i] != null && markerTargets[i].activeInHierarchy)
+            bool shown = IsShown() && tracked[i] != null && tracked[i].activeInHierarchy;
+            if (shown)
             {
-                markers[i].transform.position = markerTargets[i].transform.position;
-                if (!markers[i].activeSelf)
-                {
-                    markers[i].SetActive(true);
-                }
+                markers[i].transform.position = tracked[i].transform.position;
             }
-            else if (markers[i].activeSelf)
-            {
-                markers[i].SetActive(false);
-            }
+            markers[i].SetActive(shown);
         }
     }
 }

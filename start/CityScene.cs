@@ -26,7 +26,6 @@ public static class CityScene
         public GameObject player;                        // "MainPlayer"
         public PlayerScript playerScript;
         public GameObject canvasGame;                    // "CanvasGame": the HUD, with "EasyTouchControlsCanvas" inside
-        public GameObject canvasMenuMain;                // "CanvasMenuMain": the menus, off in play
         public ArrowScript arrow;                        // on "WaypointArrow" in the HUD
         public GameObject mapTargetMarker;               // LangMapMenuScript.targetLocation
     }
@@ -143,8 +142,7 @@ public static class CityScene
         for (int n = 0; n < WayPointCount; n++)
         {
             Vector3 position = n == 0 ? world.dollarPack.transform.position : TargetPosition(n, doorPositions, finalDoor.transform.position);
-            wayPoints[n] = Obj("MissionTarget" + n, targets, position);
-            wayPoints[n].AddComponent<MeshRenderer>();
+            wayPoints[n] = Mesh("MissionTarget" + n, targets, position);
             Obj("TargetRadarPoint", wayPoints[n].transform, new Vector3(0f, 1f, 0f));
         }
         gc.wayPoints = wayPoints;
@@ -323,24 +321,9 @@ public static class CityScene
         Transform etc = controls.transform;
         ps.canvasControl = controls;
 
-        ETCJoystick walk = Img("JoystickWalk", etc, "PersonControl").gameObject.AddComponent<ETCJoystick>();
-        walk.tmSpeed = 6f;
-        walk.isTurnAndMove = true;
-        walk.axisX.directTransform = pt;
-        walk.axisY.directTransform = pt;
-        walk.onMove.AddListener(ps.MovingByJoyStick);
-        walk.onMoveEnd.AddListener(ps.StartStopAnimation);
-        ps.joystickScript = walk;
-
-        ETCJoystick shoot = Img("JoystickShoot", etc, "PersonControl").gameObject.AddComponent<ETCJoystick>();
-        shoot.tmSpeed = 6f;
-        shoot.isTurnAndMove = true;
-        shoot.axisX.directTransform = pt;
-        shoot.axisY.directTransform = pt;
-        shoot.onMove.AddListener(ps.MovingByJoyStick);
-        shoot.onMoveEnd.AddListener(ps.StartStopAnimation);
-        shoot.enabled = false;
-        ps.joystickShootScript = shoot;
+        ps.joystickScript = OnFootStick("JoystickWalk", etc, ps);
+        ps.joystickShootScript = OnFootStick("JoystickShoot", etc, ps);
+        ps.joystickShootScript.enabled = false;
 
         // The car stick only steers (CarController reads it); the camera follow values are the package's.
         ETCJoystick carStick = Img("JoystickCar", etc, "CarControl").gameObject.AddComponent<ETCJoystick>();
@@ -382,7 +365,6 @@ public static class CityScene
 
         // The menus; the main one shows when the menu canvas is on.
         GameObject canvasMenu = Ui("CanvasMenuMain", null);
-        core.canvasMenuMain = canvasMenu;
         gc.canvasMenuMain = canvasMenu;
         gc.canvasGame = canvasGame;
         core.mapTargetMarker = BuildMenus(canvasMenu.transform, pt);
@@ -393,6 +375,19 @@ public static class CityScene
         guiManager.MiniMapMaterial = new Material();
 
         return core;
+    }
+
+    /// <summary>A stick that walks and turns the player (walking or shooting), wired to its public methods.</summary>
+    static ETCJoystick OnFootStick(string name, Transform etc, PlayerScript ps)
+    {
+        ETCJoystick stick = Img(name, etc, "PersonControl").gameObject.AddComponent<ETCJoystick>();
+        stick.tmSpeed = 6f;
+        stick.isTurnAndMove = true;
+        stick.axisX.directTransform = ps.transform;
+        stick.axisY.directTransform = ps.transform;
+        stick.onMove.AddListener(ps.MovingByJoyStick);
+        stick.onMoveEnd.AddListener(ps.StartStopAnimation);
+        return stick;
     }
 
     /// <summary>The menus under the menu canvas; returns the map's target marker.</summary>
@@ -528,8 +523,7 @@ public static class CityScene
 
     static DoorHouseInOutScript HouseDoor(string name, Transform parent, Vector3 position, int number, GameControllerScript gc, GameObject city, GameObject house, Transform[] cameraPoints)
     {
-        GameObject go = Obj(name, parent, position);
-        go.AddComponent<MeshRenderer>();
+        GameObject go = Mesh(name, parent, position);
         Audio(go, 1);
         Trigger(go, new Vector3(2f, 2.5f, 1f));
         DoorHouseInOutScript door = go.AddComponent<DoorHouseInOutScript>();
@@ -555,13 +549,5 @@ public static class CityScene
         box.center = new Vector3(0f, size.y / 2f, 0f);
         box.size = size;
         return box;
-    }
-
-    /// <summary>A blank placeholder for missing art: an object with a MeshRenderer.</summary>
-    static GameObject Mesh(string name, Transform parent, Vector3 position)
-    {
-        GameObject go = Obj(name, parent, position);
-        go.AddComponent<MeshRenderer>();
-        return go;
     }
 }

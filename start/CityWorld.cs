@@ -136,7 +136,7 @@ public static class CityWorld
         p.policeCarAdditional[1].SetActive(false);
 
         p.helicopter = Obj("Helicopter", city, new Vector3(0f, 30f, 0f));
-        Obj("HelicopterMesh", p.helicopter.transform).AddComponent<MeshRenderer>();
+        Mesh("HelicopterMesh", p.helicopter.transform, Vector3.zero);
         p.zones = Obj("Zones", city, Vector3.zero);
         Obj("Zone1", p.zones.transform, new Vector3(-32f, 0f, 0f));
         Obj("Zone2", p.zones.transform, new Vector3(32f, 0f, 0f));
@@ -154,8 +154,7 @@ public static class CityWorld
         p.walkers[0].batForTake = Pickup("BatForTake", p.walkers[0].transform, "Bat");
         p.knifeMan = Person("KnifeMan", people, new Vector3(-88f, 0f, 100f), "Enemy", walkN, 5);
         p.knifeMan.isHaveKnife = true;
-        p.knifeMan.knife = Obj("Knife", Hand(p.knifeMan.transform));
-        p.knifeMan.knife.AddComponent<MeshRenderer>();
+        p.knifeMan.knife = Mesh("Knife", Hand(p.knifeMan.transform), Vector3.zero);
         p.walkers[3] = p.knifeMan;
 
         Transform standing = Obj("Pedestrians", city, Vector3.zero).transform;
@@ -191,8 +190,7 @@ public static class CityWorld
             gangster.transform.LookAt(player);
         }
 
-        GameObject pack = Obj("DollarPack", city, new Vector3(-36f, 0.5f, 0f));
-        pack.AddComponent<MeshRenderer>();
+        GameObject pack = Mesh("DollarPack", city, new Vector3(-36f, 0.5f, 0f));
         BoxCollider packCollider = pack.AddComponent<BoxCollider>();
         packCollider.isTrigger = true;
         p.dollarPack = pack.AddComponent<DollarPackScript>();
@@ -219,7 +217,8 @@ public static class CityWorld
         return p;
     }
 
-    static GameObject Building(string name, Transform parent, Vector3 position)
+    /// <summary>A building on layer "Building": a mesh and an 8 x 10 x 8 box (the zombie level has them too).</summary>
+    public static GameObject Building(string name, Transform parent, Vector3 position)
     {
         GameObject go = Obj(name, parent, position, "Untagged", "Building");
         go.AddComponent<MeshRenderer>();
@@ -257,17 +256,10 @@ public static class CityWorld
         return lane;
     }
 
-    static GameObject MeshObj(string name, Transform parent, Vector3 position)
-    {
-        GameObject go = Obj(name, parent, position);
-        go.AddComponent<MeshRenderer>();
-        return go;
-    }
-
     /// <summary>A part that flies off when the car blows up: a mesh with its collider off until then.</summary>
     static GameObject Part(string name, Transform parent, Vector3 position, Vector3 size)
     {
-        GameObject go = MeshObj(name, parent, position);
+        GameObject go = Mesh(name, parent, position);
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.size = size;
         box.enabled = false;
@@ -309,7 +301,7 @@ public static class CityWorld
         Transform t = go.transform;
         car.highPolyMesh = Obj("HighPoly", t);
         Transform high = car.highPolyMesh.transform;
-        car.lowPolyMesh = MeshObj("LowPoly", t, Vector3.zero);
+        car.lowPolyMesh = Mesh("LowPoly", t, Vector3.zero);
         car.carFireNav = Obj("Fire", t, new Vector3(0f, 1f, 1.5f));
         car.carFireNav.AddComponent<ParticleSystem>();
         car.carFireNav.SetActive(false);
@@ -318,9 +310,9 @@ public static class CityWorld
         CarBlow blow = go.AddComponent<CarBlow>();
         blow.isPoliceCar = police;
         blow.body = Part("Body", high, new Vector3(0f, 0.6f, 0f), new Vector3(2f, 1f, 4.5f));
-        GameObject bodyMesh = MeshObj("BodyMesh", blow.body.transform, Vector3.zero);
-        GameObject damaged1 = MeshObj("BodyMeshDamaged1", blow.body.transform, Vector3.zero);
-        GameObject damaged2 = MeshObj("BodyMeshDamaged2", blow.body.transform, Vector3.zero);
+        GameObject bodyMesh = Mesh("BodyMesh", blow.body.transform, Vector3.zero);
+        GameObject damaged1 = Mesh("BodyMeshDamaged1", blow.body.transform, Vector3.zero);
+        GameObject damaged2 = Mesh("BodyMeshDamaged2", blow.body.transform, Vector3.zero);
         damaged1.SetActive(false);
         damaged2.SetActive(false);
         if (!police)
@@ -340,7 +332,7 @@ public static class CityWorld
         Vector3[] wheelPositions = { new Vector3(-0.9f, 0.35f, 1.4f), new Vector3(0.9f, 0.35f, 1.4f), new Vector3(-0.9f, 0.35f, -1.4f), new Vector3(0.9f, 0.35f, -1.4f) };
         for (int i = 0; i < 4; i++)
         {
-            GameObject wheel = MeshObj(wheelNames[i], t, wheelPositions[i]);
+            GameObject wheel = Mesh(wheelNames[i], t, wheelPositions[i]);
             WheelCarScript wheelScript = wheel.AddComponent<WheelCarScript>();
             wheelScript._IsFrontWheel = i < 2;
             CapsuleCollider capsule = wheel.AddComponent<CapsuleCollider>();
@@ -401,16 +393,16 @@ public static class CityWorld
 
         Transform t = go.transform;
         Transform bodyMeshes = Obj("Body", t, new Vector3(0f, 0.6f, 0f)).transform;
-        nav.carMeshDrive = MeshObj("BodyMesh", bodyMeshes, Vector3.zero);
-        nav.carMesh1Drive = MeshObj("BodyMeshDamaged1", bodyMeshes, Vector3.zero);
-        nav.carMesh2Drive = MeshObj("BodyMeshDamaged2", bodyMeshes, Vector3.zero);
+        nav.carMeshDrive = Mesh("BodyMesh", bodyMeshes, Vector3.zero);
+        nav.carMesh1Drive = Mesh("BodyMeshDamaged1", bodyMeshes, Vector3.zero);
+        nav.carMesh2Drive = Mesh("BodyMeshDamaged2", bodyMeshes, Vector3.zero);
         nav.carMesh1Drive.SetActive(false);
         nav.carMesh2Drive.SetActive(false);
-        drive.door = MeshObj("Door", t, new Vector3(-1f, 0.8f, 0.3f));
+        drive.door = Mesh("Door", t, new Vector3(-1f, 0.8f, 0.3f));
         drive.door.transform.localRotation = Quaternion.Euler(270f, 0f, 0f);
         drive.door.AddComponent<DoorOpenCloseScript>();
         Driver("Driver", t, new Vector3(-0.4f, 0.5f, 0.3f));
-        MeshObj("Wheels", t, Vector3.zero);
+        Mesh("Wheels", t, Vector3.zero);
         return drive;
     }
 
@@ -451,8 +443,8 @@ public static class CityWorld
         box.center = new Vector3(0f, 1.25f, 0f);
         box.size = new Vector3(3.5f, 2.5f, 7f);
         Audio(go, 5);
-        tank.highPolyMesh = MeshObj("HighPoly", go.transform, Vector3.zero);
-        tank.lowPolyMesh = MeshObj("LowPoly", go.transform, Vector3.zero);
+        tank.highPolyMesh = Mesh("HighPoly", go.transform, Vector3.zero);
+        tank.lowPolyMesh = Mesh("LowPoly", go.transform, Vector3.zero);
         tank.carFireNav = Obj("Fire", go.transform, new Vector3(0f, 2f, 0f));
         tank.carFireNav.AddComponent<ParticleSystem>();
         tank.carFireNav.SetActive(false);
@@ -476,8 +468,8 @@ public static class CityWorld
         box.size = new Vector3(3.5f, 2.5f, 7f);
 
         Transform t = go.transform;
-        MeshObj("TankBody", t, Vector3.zero);
-        drive.door = MeshObj("Hatch", t, new Vector3(0f, 2.5f, 0f));
+        Mesh("TankBody", t, Vector3.zero);
+        drive.door = Mesh("Hatch", t, new Vector3(0f, 2.5f, 0f));
         drive.tankCameraPoint = Obj("TankCameraPoint", t, new Vector3(0f, 4f, -10f)).transform;
         TankTrigger("LeftTrigger", t, new Vector3(-2.5f, 1f, 0f), new Vector3(1.5f, 2f, 6f));
         TankTrigger("RightTrigger", t, new Vector3(2.5f, 1f, 0f), new Vector3(1.5f, 2f, 6f));
@@ -485,11 +477,11 @@ public static class CityWorld
 
         // The turret model's axes: its local -y runs along the barrel (forward), its local z is up.
         // TankShoot fires the shell along its -up from the turret's own rotation.
-        GameObject head = MeshObj("TankHead", t, new Vector3(0f, 2.2f, 0f));
+        GameObject head = Mesh("TankHead", t, new Vector3(0f, 2.2f, 0f));
         head.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
         GameObject muzzle = Obj("TankMuzzle", head.transform, new Vector3(0f, -4f, 0.2f));
         muzzle.AddComponent<ParticleSystem>();
-        GameObject shell = MeshObj("TankShell", head.transform, new Vector3(0f, -3.5f, 0.2f));
+        GameObject shell = Mesh("TankShell", head.transform, new Vector3(0f, -3.5f, 0.2f));
         Rigidbody shellBody = shell.AddComponent<Rigidbody>();
         shellBody.isKinematic = true;
         shellBody.useGravity = false;
@@ -524,7 +516,7 @@ public static class CityWorld
     /// </summary>
     static GameObject PistolWithBullet(Transform person, float distanceStartShoot, out GameObject pistol)
     {
-        pistol = MeshObj("HandPistol", Hand(person), new Vector3(0f, 0f, 0.1f));
+        pistol = Mesh("HandPistol", Hand(person), new Vector3(0f, 0f, 0.1f));
         GameObject bullet = Obj("PoliceBullet", pistol.transform, Vector3.zero, "BulletPolice");
         BoxCollider box = bullet.AddComponent<BoxCollider>();
         box.isTrigger = true;
@@ -538,7 +530,7 @@ public static class CityWorld
     /// <summary>Something dropped when the person dies (tag "Bat", "Pistol" or "BulletMag"); WalkinPersonScript hides it at start.</summary>
     static GameObject Pickup(string name, Transform person, string tag)
     {
-        GameObject go = MeshObj(name, person, new Vector3(0.6f, 0.1f, 0.6f));
+        GameObject go = Mesh(name, person, new Vector3(0.6f, 0.1f, 0.6f));
         go.tag = tag;
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
@@ -594,7 +586,7 @@ public static class CityWorld
         person.pointsForEscape = new Transform[0];
         person.highPolyMesh = Obj("HighPoly", go.transform);
         person.highPolyMesh.AddComponent<SkinnedMeshRenderer>();
-        person.lowPolyMesh = MeshObj("LowPoly", go.transform, Vector3.zero);
+        person.lowPolyMesh = Mesh("LowPoly", go.transform, Vector3.zero);
         return person;
     }
 

@@ -139,8 +139,7 @@ public static class Program
                 }
                 catch (TargetInvocationException e)
                 {
-                    Host.Errors.Add(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
-                    Console.Error.WriteLine(e.InnerException);
+                    Host.Report(e);
                 }
                 return;
             }

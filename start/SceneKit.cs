@@ -21,6 +21,14 @@ public static class SceneKit
         return go;
     }
 
+    /// <summary>A blank placeholder for missing art: an object with a MeshRenderer.</summary>
+    public static GameObject Mesh(string name, Transform parent, Vector3 position)
+    {
+        GameObject go = Obj(name, parent, position);
+        go.AddComponent<MeshRenderer>();
+        return go;
+    }
+
     /// <summary>A UI object (with a RectTransform) under parent.</summary>
     public static GameObject Ui(string name, Transform parent)
     {

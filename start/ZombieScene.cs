@@ -9,8 +9,6 @@ public static class ZombieScene
 {
     /// <summary>The raycast bullet prefab ("ZombieBullet", bulletScript): Instantiate it where a gun fires.</summary>
     public static GameObject BulletPrefab;
-    /// <summary>The hit effect prefab ("HitEffect") that the bullet leaves where it hits.</summary>
-    public static GameObject HitEffectPrefab;
 
     public static void Build()
     {
@@ -41,8 +39,8 @@ public static class ZombieScene
         Obj("CarRadarPoint", t, new Vector3(0f, 1f, 10f));
         Obj("TargetRadarPoint", t, new Vector3(0f, 1f, 10f));
 
-        Building("ZombieBuilding1", t, new Vector3(-20f, 5f, 25f));
-        Building("ZombieBuilding2", t, new Vector3(25f, 5f, -20f));
+        CityWorld.Building("ZombieBuilding1", t, new Vector3(-20f, 5f, 25f));
+        CityWorld.Building("ZombieBuilding2", t, new Vector3(25f, 5f, -20f));
 
         GameObject wander = Obj("WanderingManager", t, Vector3.zero, "wanderManager");
         WanderingManager manager = wander.AddComponent<WanderingManager>();
@@ -72,24 +70,17 @@ public static class ZombieScene
         test.textZomnCount = Text("ZombieCountText", canvas.transform, "0");
         test.textZomnKilledCount = Text("ZombieKilledCountText", canvas.transform, "0");
 
-        HitEffectPrefab = Obj("HitEffect", null, Vector3.zero);
-        HitEffectPrefab.AddComponent<ParticleSystem>();
-        Host.MakePrefab(HitEffectPrefab);
-        BulletPrefab = Obj("ZombieBullet", null, Vector3.zero);
-        BulletPrefab.AddComponent<MeshRenderer>();
+        // The hit effect prefab ("HitEffect") that the bullet leaves where it hits.
+        GameObject hitEffect = Obj("HitEffect", null, Vector3.zero);
+        hitEffect.AddComponent<ParticleSystem>();
+        Host.MakePrefab(hitEffect);
+        BulletPrefab = Mesh("ZombieBullet", null, Vector3.zero);
         bulletScript bullet = BulletPrefab.AddComponent<bulletScript>();
         bullet.Speed = 100f;
         bullet.time = 3f;
-        bullet.hitEffect = HitEffectPrefab.transform;
+        bullet.hitEffect = hitEffect.transform;
         bullet.layers = (1 << LayerMask.NameToLayer("Default")) | (1 << LayerMask.NameToLayer("Zombie")) | (1 << LayerMask.NameToLayer("Building"));
         Host.MakePrefab(BulletPrefab);
-    }
-
-    static void Building(string name, Transform parent, Vector3 position)
-    {
-        GameObject go = Obj(name, parent, position, "Untagged", "Building");
-        go.AddComponent<MeshRenderer>();
-        go.AddComponent<BoxCollider>().size = new Vector3(8f, 10f, 8f);
     }
 
     /// <summary>

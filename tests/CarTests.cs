@@ -1,5 +1,3 @@
-using System;
-using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Vehicles.Car;
@@ -78,7 +76,7 @@ public class CarTests
         Vector3 seat = driver.position;
         Assert.False(car._IsReadyForGanged);
 
-        WalkInto(car);
+        Play.WalkInto(car);
         Assert.True(car._IsReadyForGanged);
 
         Program.Control("MainPlayer SitInCar");
@@ -112,7 +110,7 @@ public class CarTests
         Play.Start();
         Host.Run(1f);
         CarScript car = Play.Get<CarScript>("ParkedCar");
-        Steal(car);
+        Play.Steal(car);
         Transform drive = Play.Object("ParkedCarDrive").transform;
         CarController controller = drive.GetComponent<CarController>();
         Slider fuel = Play.Get<Slider>("FuelSlider");
@@ -132,7 +130,7 @@ public class CarTests
         Assert.True(controller.CurrentSpeed > 5f);
         float fuelBefore = fuel.value;
 
-        WaitFor(() => car.currentCarHealth < 100, 10f);
+        Play.WaitFor(() => car.currentCarHealth < 100, 10f);
         Assert.True(Vector3.Distance(drive.position, new Vector3(44f, 0f, 40f)) < 10f);
         Assert.True(fuel.value < fuelBefore);
 
@@ -156,13 +154,13 @@ public class CarTests
         Play.Start();
         Host.Run(1f);
         CarScript car = Play.Get<CarScript>("ParkedCar");
-        Steal(car);
+        Play.Steal(car);
         CarController controller = Play.Get<CarController>("ParkedCarDrive");
         WalkinPersonScript talker = Play.Get<WalkinPersonScript>("Talker");
         talker.transform.position = car.transform.position + new Vector3(0f, 0f, 30f);   // in the car's way, 30 m ahead
 
         Program.Control("MainPlayer StartDrive true");
-        WaitFor(() => talker.currentHealth < 100, 10f);
+        Play.WaitFor(() => talker.currentHealth < 100, 10f);
 
         float shown = controller.CurrentSpeed * 3f / 2f;     // CarPlayerScript's speed, as the speedometer reads it
         Assert.InRange(shown, 30f, 50f);
@@ -176,7 +174,7 @@ public class CarTests
         Play.Start(1);
         Host.Run(1f);
         CarScript car = Play.Get<CarScript>("ParkedCar");
-        Steal(car);
+        Play.Steal(car);
         CarController controller = Play.Get<CarController>("ParkedCarDrive");
         ZombieScript zombie = Play.Get<ZombieScript>("Zombie1");
         zombie.transform.position = car.transform.position + new Vector3(0f, 0f, 12f);   // in the car's way, 12 m ahead
@@ -185,7 +183,7 @@ public class CarTests
         Transform drive = controller.transform;
         for (int i = 0; i < 500 && zombie.hp >= 100f; i++)       // steering at it as it wanders
         {
-            Stick(Mathf.Clamp(TurnTo(drive, zombie.transform.position) / 20f, -1f, 1f), 0f);
+            Play.Stick(Mathf.Clamp(TurnTo(drive, zombie.transform.position) / 20f, -1f, 1f), 0f);
             Host.Step();
         }
         Program.Control("release");
@@ -202,7 +200,7 @@ public class CarTests
         Play.Start();
         Host.Run(1f);
         CarScript car = Play.Get<CarScript>("ParkedCar");
-        Steal(car);
+        Play.Steal(car);
         Transform drive = Play.Object("ParkedCarDrive").transform;
         Transform player = Play.Object("MainPlayer").transform;
         Program.Control("MainPlayer StartDrive true");
@@ -210,7 +208,7 @@ public class CarTests
         Assert.True(drive.GetComponent<CarController>().CurrentSpeed > 5f);
 
         Program.Control("MainPlayer SitInCar");
-        WaitFor(() => !PlayerScript._IsSeatingInCar, 10f);
+        Play.WaitFor(() => !PlayerScript._IsSeatingInCar, 10f);
         Host.Step();
 
         Assert.False(drive.gameObject.activeSelf);
@@ -267,7 +265,7 @@ public class CarTests
         SteerTo(tank, car.transform.position);
 
         Program.Control("MainPlayer StartDrive true");
-        WaitFor(() => car.currentCarHealth < 0, 10f);
+        Play.WaitFor(() => car.currentCarHealth < 0, 10f);
         Host.Run(1f);
 
         Assert.True(car.carFireNav.activeSelf);
@@ -339,7 +337,7 @@ public class CarTests
     /// <summary>Walks into the tank, takes it with SitInCar and waits until the tank controls are on.</summary>
     static Transform EnterTank()
     {
-        Steal(Play.Get<CarScript>("Tank"));
+        Play.Steal(Play.Get<CarScript>("Tank"));
         Assert.True(CarPlayerScript.isInTankNow);
         Assert.True(Play.Get<Image>("TankFireButton").enabled);
         return Play.Object("TankDrive").transform;
@@ -359,21 +357,6 @@ public class CarTests
         return shown;
     }
 
-    /// <summary>Walks the player with the stick into the car until the car takes the bump.</summary>
-    static void WalkInto(CarScript car)
-    {
-        Transform player = Play.Object("MainPlayer").transform;
-        Vector3 way = car.transform.position - player.position;
-        way.y = 0f;
-        way = way.normalized;
-        Stick(way.x, way.z);
-        for (int i = 0; i < 200 && !car._IsReadyForGanged; i++)
-        {
-            Host.Step();
-        }
-        Program.Control("release");
-    }
-
     /// <summary>Holds the car stick to one side until the vehicle points at the target.</summary>
     static void SteerTo(Transform vehicle, Vector3 target)
     {
@@ -384,7 +367,7 @@ public class CarTests
             {
                 break;
             }
-            Stick(Mathf.Sign(angle), 0f);
+            Play.Stick(Mathf.Sign(angle), 0f);
             Host.Step();
         }
         Program.Control("release");
@@ -396,27 +379,5 @@ public class CarTests
         Vector3 way = target - vehicle.position;
         way.y = 0f;
         return Vector3.Angle(vehicle.forward, way) * Mathf.Sign(Vector3.Cross(vehicle.forward, way).y);
-    }
-
-    static void Stick(float x, float y)
-    {
-        Program.Control("stick " + x.ToString(CultureInfo.InvariantCulture) + " " + y.ToString(CultureInfo.InvariantCulture));
-    }
-
-    /// <summary>Bumps the car on foot, then SitInCar, until the player has the car's controls.</summary>
-    static void Steal(CarScript car)
-    {
-        WalkInto(car);
-        Program.Control("MainPlayer SitInCar");
-        WaitFor(() => PlayerScript._IsCarControll, 10f);
-    }
-
-    static void WaitFor(Func<bool> done, float seconds)
-    {
-        for (float t = 0f; t < seconds && !done(); t += Host.FrameTime)
-        {
-            Host.Step();
-        }
-        Assert.True(done());
     }
 }

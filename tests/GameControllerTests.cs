@@ -204,19 +204,8 @@ public class GameControllerTests
 
         // Beside the car, the stick walks the player into it; the car button takes it.
         player.transform.position = car.transform.position + new Vector3(-4f, 0f, 0f);
-        Program.Control("stick 1 0");
-        for (int i = 0; i < 200 && !car._IsReadyForGanged; i++)
-        {
-            Host.Step();
-        }
-        Program.Control("release");
-        Program.Control("MainPlayer SitInCar");
-        for (int i = 0; i < 500 && !PlayerScript._IsCarControll; i++)
-        {
-            Host.Step();
-        }
+        Play.Steal(car);
 
-        Assert.True(PlayerScript._IsCarControll);
         Assert.Equal(10, GameControllerScript._currentWayPoint);
         Assert.Equal(TalkigsScript.Mission2String[0], Play.Get<Text>("MissionText").text);
         Assert.True(Play.Object("MissionTarget10").activeSelf);

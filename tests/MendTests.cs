@@ -29,23 +29,13 @@ public class MendTests
 
         // The player takes the tank (bump it, then the car button), turns it west with the stick
         // and drives over the policeman standing there: the crime sends the people running.
-        CarScript tank = Play.Get<CarScript>("Tank");
-        Program.Control("stick -0.7071 -0.7071");
-        for (float t = 0f; t < 4f && !tank._IsReadyForGanged; t += 0.1f)
-        {
-            Host.Run(0.1f);
-        }
-        Program.Control("release");
+        Play.WalkInto(Play.Get<CarScript>("Tank"));
         Program.Control("MainPlayer SitInCar");
         Host.Run(1f);
         Program.Control("stick -1 0");
         Host.Run(1f);
         Program.Control("release");
-        for (float t = 0f; t < 5f && !WalkinPersonScript.needRun; t += 0.1f)
-        {
-            Host.Run(0.1f);
-        }
-        Assert.True(WalkinPersonScript.needRun);
+        Play.WaitFor(() => WalkinPersonScript.needRun, 5f);
         Assert.Same(walkN, person.lineList[person.currentLine]);
 
         // Facing west, the player is past the north sidewalk's east end: the pedestrian runs back
@@ -80,15 +70,7 @@ public class MendTests
         Play.Start();
         Host.Run(2f);
         // Bump the parked car, sit in, and drive off with the gas pedal (pressed again once going).
-        CarScript parked = Play.Get<CarScript>("ParkedCar");
-        Program.Control("stick 0.7071 -0.7071");
-        for (float t = 0f; t < 4f && !parked._IsReadyForGanged; t += 0.1f)
-        {
-            Host.Run(0.1f);
-        }
-        Program.Control("release");
-        Program.Control("MainPlayer SitInCar");
-        Host.Run(4f);
+        Play.Steal(Play.Get<CarScript>("ParkedCar"));
         Program.Control("MainPlayer StartDrive true");
         Host.Run(4f);
         Program.Control("MainPlayer StartDrive true");

@@ -36,12 +36,7 @@ public class OnFootTests
         Assert.True(PlayerScript.isRun);
         Assert.True(stamina.fillAmount > 0f);
 
-        float end = Time.time + 20f;
-        while (stamina.fillAmount < 1f && Time.time < end)
-        {
-            Host.Step();
-        }
-        Assert.True(stamina.fillAmount >= 1f);
+        Play.WaitFor(() => stamina.fillAmount >= 1f, 20f);
         Host.Step();
         Vector3 resting = Player().position;
         Host.Run(1f);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -90,5 +91,44 @@ public static class Play
     public static T Get<T>(string name)
     {
         return Object(name).GetComponent<T>();
+    }
+
+    /// <summary>Lets frames run until done holds, for at most that much game time, and asserts that it does.</summary>
+    public static void WaitFor(Func<bool> done, float seconds)
+    {
+        for (float t = 0f; t < seconds && !done(); t += Host.FrameTime)
+        {
+            Host.Step();
+        }
+        Assert.True(done());
+    }
+
+    /// <summary>The typed control "stick X Y".</summary>
+    public static void Stick(float x, float y)
+    {
+        Program.Control("stick " + x.ToString(CultureInfo.InvariantCulture) + " " + y.ToString(CultureInfo.InvariantCulture));
+    }
+
+    /// <summary>Walks the player with the stick into the car until the car takes the bump.</summary>
+    public static void WalkInto(CarScript car)
+    {
+        Transform player = Object("MainPlayer").transform;
+        Vector3 way = car.transform.position - player.position;
+        way.y = 0f;
+        way = way.normalized;
+        Stick(way.x, way.z);
+        for (int i = 0; i < 200 && !car._IsReadyForGanged; i++)
+        {
+            Host.Step();
+        }
+        Program.Control("release");
+    }
+
+    /// <summary>Bumps the car on foot, then SitInCar, until the player has the car's controls.</summary>
+    public static void Steal(CarScript car)
+    {
+        WalkInto(car);
+        Program.Control("MainPlayer SitInCar");
+        WaitFor(() => PlayerScript._IsCarControll, 10f);
     }
 }

@@ -183,13 +183,8 @@ public class PoliceZombieRadarTests
 
         // The player bumps into the parked car and gets in: the car markers are hidden (_IsShown),
         // though the tank's point is still on; the mission target's marker stays.
-        GameObject player = Play.Object("MainPlayer");
-        player.transform.position = Play.Object("ParkedCar").transform.position + new Vector3(-2f, 0f, 0f);
-        Host.Run(0.5f);
-        Program.Control("MainPlayer SitInCar");
-        Host.Run(8f);
-        Assert.True(PlayerScript._IsCarControll);
-        Assert.False(player.GetComponent<RadarCarScript>()._IsShown);
+        Play.Steal(Play.Get<CarScript>("ParkedCar"));
+        Assert.False(Play.Get<RadarCarScript>("MainPlayer")._IsShown);
         Assert.True(tankPoint.activeInHierarchy);
         Assert.False(tankMarker.activeSelf);
         Assert.True(MarkerAt(Play.Object("MissionTarget0").transform.Find("TargetRadarPoint").position).activeSelf);

@@ -222,13 +222,8 @@ public class WorldTests
     {
         Play.Start();
         Host.Run(1f);
-        Transform player = Play.Object("MainPlayer").transform;
         Transform car = Play.Object("ParkedCar").transform;
-        player.position = car.position + new Vector3(-2.5f, 0f, 0f);
-        Host.Run(0.2f);
-
-        Program.Control("MainPlayer SitInCar");
-        Host.Run(5f);
+        Play.Steal(car.GetComponent<CarScript>());
         Program.Control("MainPlayer StartDrive true");
         Host.Run(2f);
 

@@ -50,8 +50,6 @@ namespace AppodealAds.Unity.Api
         public const int NON_SKIPPABLE_VIDEO = 256;
 
         private static IInterstitialAdListener interstitialListener;
-        private static ISkippableVideoAdListener skippableVideoListener;
-        private static IRewardedVideoAdListener rewardedVideoListener;
         private static INonSkippableVideoAdListener nonSkippableVideoListener;
 
         public static void initialize(string appKey, int adTypes)
@@ -89,12 +87,10 @@ namespace AppodealAds.Unity.Api
 
         public static void setSkippableVideoCallbacks(ISkippableVideoAdListener listener)
         {
-            skippableVideoListener = listener;
         }
 
         public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener)
         {
-            rewardedVideoListener = listener;
         }
 
         public static void setNonSkippableVideoCallbacks(INonSkippableVideoAdListener listener)

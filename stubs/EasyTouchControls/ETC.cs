@@ -100,11 +100,16 @@ public abstract class ETCBase : MonoBehaviour
         return new Vector2(axisX.axisValue, axisY.axisValue);
     }
 
-    protected void Drop()
+    private void Drop()
     {
         isOnDrag = false;
         axisX.axisValue = 0f;
         axisY.axisValue = 0f;
+    }
+
+    void OnDisable()
+    {
+        Drop();
     }
 }
 
@@ -147,11 +152,6 @@ public class ETCJoystick : ETCBase
             axisX.directTransform.rotation = Quaternion.LookRotation(direction);
         }
     }
-
-    void OnDisable()
-    {
-        Drop();
-    }
 }
 
 public class ETCTouchPad : ETCBase
@@ -169,10 +169,5 @@ public class ETCTouchPad : ETCBase
             axisX.directTransform.rotation = Quaternion.Euler(0f, pad.x * axisX.speed * Time.deltaTime, 0f) * axisX.directTransform.rotation;
         }
         onMove.Invoke(pad);
-    }
-
-    void OnDisable()
-    {
-        Drop();
     }
 }

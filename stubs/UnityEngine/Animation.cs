@@ -8,17 +8,11 @@ namespace UnityEngine
     {
         // Trigger name -> state it enters; a trigger not in the map enters the state of its own name.
         public Dictionary<string, string> triggerStates = new Dictionary<string, string>();
-        public string initialState = "Idle";
         public float speed = 1f;
 
-        string state;
+        string state = "Idle";
         float stateTime;
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-        public string CurrentState
-        {
-            get { return state ?? initialState; }
-        }
 
         public void SetTrigger(string name)
         {
@@ -43,7 +37,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(CurrentState, stateTime);
+            return new AnimatorStateInfo(state, stateTime);
         }
 
         internal override void EngineUpdate(float dt)

@@ -98,10 +98,6 @@ namespace UnityEngine
         internal int order;
         private string tagValue = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, new Type[0])
         {
         }
@@ -111,7 +107,7 @@ namespace UnityEngine
             this.name = name;
             bool rect = Array.IndexOf(componentTypes, typeof(RectTransform)) >= 0;
             Transform t = rect ? new RectTransform() : new Transform();
-            t.gameObject = t.gameObjectValue = this;
+            t.gameObject = this;
             t.name = name;
             components.Add(t);
             Host.Register(this);
@@ -188,17 +184,6 @@ namespace UnityEngine
                 {
                     AddComponent(require.m_Type0);
                 }
-            }
-            if (type == typeof(RectTransform) || type == typeof(Transform))
-            {
-                if (type == typeof(RectTransform) && !(transform is RectTransform))
-                {
-                    RectTransform rect = new RectTransform();
-                    rect.CopyFrom(transform);
-                    rect.gameObject = rect.gameObjectValue = this;
-                    components[0] = rect;
-                }
-                return transform;
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
@@ -390,11 +375,6 @@ namespace UnityEngine
             return gameObjectValue.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObjectValue.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return gameObjectValue.GetComponents<T>();
@@ -557,10 +537,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
     {
     }
 

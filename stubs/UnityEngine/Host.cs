@@ -141,7 +141,6 @@ namespace UnityEngine
                     Guard(() => c.EngineFixedUpdate(Time.fixedDeltaTime));
                 }
                 Guard(() => Physics.Step(Time.fixedDeltaTime));
-                ResumeWaiting(w => w is WaitForFixedUpdate);
                 Time.deltaTime = FrameTime;
             }
             Each("Update");
@@ -207,7 +206,8 @@ namespace UnityEngine
             }
         }
 
-        private static void Report(Exception e)
+        /// <summary>An exception thrown by a script: listed in Errors and, unless Quiet, printed.</summary>
+        public static void Report(Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null)
             {

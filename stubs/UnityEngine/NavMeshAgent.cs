@@ -11,7 +11,7 @@ namespace UnityEngine
         public float stoppingDistance = 0f;
         public float baseOffset = 0f;
         public bool updateRotation = true;
-        public bool isStopped;
+        private bool stopped;
         private Vector3 target;
 
         public Vector3 destination
@@ -63,12 +63,12 @@ namespace UnityEngine
 
         public void Stop()
         {
-            isStopped = true;
+            stopped = true;
         }
 
         public void Resume()
         {
-            isStopped = false;
+            stopped = false;
         }
 
         private static Vector3 Flat(Vector3 v)
@@ -79,7 +79,7 @@ namespace UnityEngine
         internal override void EngineUpdate(float dt)
         {
             Vector3 before = transform.position;
-            if (isStopped || !hasPath)
+            if (stopped || !hasPath)
             {
                 velocity = Vector3.zero;
                 return;

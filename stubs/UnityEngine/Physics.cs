@@ -140,20 +140,10 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
 
         public Rigidbody rigidbody
         {
             get { return collider != null ? collider.attachedRigidbody : null; }
-        }
-
-        public Transform transform
-        {
-            get
-            {
-                Rigidbody body = rigidbody;
-                return body != null ? body.transform : collider != null ? collider.transform : null;
-            }
         }
     }
 
@@ -192,7 +182,7 @@ namespace UnityEngine
                     best = t;
                     found = true;
                     Vector3 point = origin + d * t;
-                    hitInfo = new RaycastHit { collider = c, point = point, normal = (point - center).normalized, distance = t };
+                    hitInfo = new RaycastHit { collider = c, point = point, normal = (point - center).normalized };
                 }
             }
             return found;

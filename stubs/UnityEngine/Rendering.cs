@@ -58,28 +58,19 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public int width;
-        public int height;
-
         public RenderTexture(int width, int height, int depth)
         {
-            this.width = width;
-            this.height = height;
         }
     }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 
@@ -101,8 +92,7 @@ namespace UnityEngine
 
     public enum EventType
     {
-        Repaint = 7,
-        Layout = 8
+        Repaint = 7
     }
 
     // The event OnGUI runs for; the Host sets its type.

@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine: Transform and RectTransform (local pose under a parent, world pose
 // worked out through the parent chain).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal List<Transform> children = new List<Transform>();
         private Transform parentValue;
@@ -14,45 +13,17 @@ namespace UnityEngine
         private Quaternion localRotationValue = Quaternion.identity;
         private Vector3 localScaleValue = Vector3.one;
 
-        internal void CopyFrom(Transform other)
-        {
-            parentValue = other.parentValue;
-            children = other.children;
-            localPositionValue = other.localPositionValue;
-            localRotationValue = other.localRotationValue;
-            localScaleValue = other.localScaleValue;
-            if (parentValue != null)
-            {
-                parentValue.children[parentValue.children.IndexOf(other)] = this;
-            }
-            foreach (Transform child in children)
-            {
-                child.parentValue = this;
-            }
-        }
-
         public Vector3 localPosition
         {
             get { return localPositionValue; }
             set { localPositionValue = value; }
         }
 
+        // Unity keeps a transform's rotation a unit quaternion.
         public Quaternion localRotation
         {
             get { return localRotationValue; }
-            set { localRotationValue = NormalizeSafe(value); }
-        }
-
-        // Unity keeps a transform's rotation a unit quaternion: a set value is normalized, and one of
-        // zero length (such as new Quaternion(0, 0, 0, 0)) becomes the identity.
-        private static Quaternion NormalizeSafe(Quaternion q)
-        {
-            float length = Mathf.Sqrt(Quaternion.Dot(q, q));
-            if (length < 1e-5f)
-            {
-                return Quaternion.identity;
-            }
-            return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
+            set { localRotationValue = Quaternion.Normalize(value); }
         }
 
         public Vector3 localScale
@@ -75,7 +46,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue; }
-            set { localRotationValue = NormalizeSafe(parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value); }
+            set { localRotationValue = Quaternion.Normalize(parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value); }
         }
 
         public Vector3 eulerAngles
@@ -104,11 +75,6 @@ namespace UnityEngine
         {
             get { return parentValue; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get { return parentValue == null ? this : parentValue.root; }
         }
 
         public bool IsChildOf(Transform ancestor)
@@ -143,11 +109,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
         }
 
         public void SetParent(Transform newParent, bool worldPositionStays)

@@ -23,15 +23,13 @@ namespace UnityEngine.UI
 
     public class Slider : MonoBehaviour
     {
-        public float minValue = 0f;
-        public float maxValue = 1f;
         float valueField;
 
-        // Kept within minValue..maxValue, as Unity's slider does.
+        // Kept within the slider's range, 0..1 (Unity's default), as Unity's slider does.
         public float value
         {
             get { return valueField; }
-            set { valueField = Mathf.Clamp(value, minValue, maxValue); }
+            set { valueField = Mathf.Clamp01(value); }
         }
     }
 }
