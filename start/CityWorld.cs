@@ -252,7 +252,6 @@ public static class CityWorld
             box.isTrigger = true;
             box.size = new Vector3(2f, 2f, 2f);
         }
-        lane.pointList = Points(go.transform);
         return lane;
     }
 
