@@ -32,6 +32,10 @@ public class GameControllerScript : MonoBehaviour {
 
     public GameObject canvasMenuMain;
     public GameObject canvasGame;
+    /// <summary>
+    /// The map's target marker (LangMapMenuScript.targetLocation), kept over the active target.
+    /// </summary>
+    public GameObject mapTargetLocation;
 
     private string savePath;
 
@@ -75,7 +79,8 @@ public class GameControllerScript : MonoBehaviour {
                 PlayerScript._IsGotBat = save._IsGotBat;
                 PlayerScript._IsBriefCaseInHand = save._IsBriefCaseInHand;
                 PlayerScript._CurrentStar = save._currentStar;
-                PlayerScript.additionalTime = save._additionalTime;
+                // The save holds the play time; the clock adds Time.time, which goes on across scenes.
+                PlayerScript.additionalTime = save._additionalTime - Time.time;
                 _currentLang = save._currentLang;
                 _IsAdsDisabled = save._IsAdsDisabled;
             }
@@ -102,6 +107,8 @@ public class GameControllerScript : MonoBehaviour {
                 wayPoints[i].SetActive(i == n);
             }
             playerScript.SetRadarPoint();
+            Vector3 target = wayPoints[n].transform.position;
+            mapTargetLocation.transform.position = new Vector3(target.x, mapTargetLocation.transform.position.y, target.z);
         }
         playerScript.SetMessageForMission();
     }
@@ -126,6 +133,18 @@ public class GameControllerScript : MonoBehaviour {
         FileStream file = File.Create(savePath);
         bf.Serialize(file, save);
         file.Close();
+    }
+
+    /// <summary>
+    /// The buttons of the select-language menu: 0 English, 1 Russian, 2 Spanish.
+    /// </summary>
+    public void SetLanguage(int lang) {
+        _currentLang = lang;
+        SaveGame(true);
+        foreach(LangSelectMenuScript menu in canvasMenuMain.GetComponentsInChildren<LangSelectMenuScript>()) {
+            menu.SetText();
+        }
+        playerScript.SetMessageForMission();
     }
 
     public void SwitchToMenuMain() {
@@ -242,14 +261,14 @@ public class GameControllerScript : MonoBehaviour {
         playerScript.joystickScript.enabled = false;
         playerScript.transform.position = pos;
         playerScript.transform.rotation = rot;
+        // The camera rig follows the player into the house late in this frame; the shots come after it.
+        yield return new WaitForEndOfFrame();
 
         foreach(Transform point in cameraPoints) {
             cameraT.position = point.position;
             cameraT.LookAt(playerScript.transform);
             yield return new WaitForSeconds(2.0f);
         }
-
-        SetNextWayPoint(doorNumber + 1);
 
         if(doorNumber != 2 && doorNumber != 16 && doorNumber != 22 && doorNumber != 28 && doorNumber != 36) {
             city.SetActive(true);
@@ -260,6 +279,8 @@ public class GameControllerScript : MonoBehaviour {
             _backTalk1.Stop();
             _backAction.Play();
         }
+        // Once the city is back on, so that the radar finds its car point.
+        SetNextWayPoint(doorNumber + 1);
 
         cameraT.localPosition = cameraLocalPosition;
         cameraT.localRotation = cameraLocalRotation;

@@ -27,7 +27,6 @@ public static class CityScene
         public PlayerScript playerScript;
         public GameObject canvasGame;                    // "CanvasGame": the HUD, with "EasyTouchControlsCanvas" inside
         public ArrowScript arrow;                        // on "WaypointArrow" in the HUD
-        public GameObject mapTargetMarker;               // LangMapMenuScript.targetLocation
     }
 
     // The house doors: the number of each door that leads in (DoorHouseInOutScript.doorNumberInGameMission,
@@ -147,7 +146,6 @@ public static class CityScene
         }
         gc.wayPoints = wayPoints;
         core.arrow.target = wayPoints;
-        core.mapTargetMarker.transform.position = new Vector3(wayPoints[0].transform.position.x, 100f, wayPoints[0].transform.position.z);
 
         // A trigger zone: it brings out a gang and takes a barrier away while the player is in it.
         GameObject zone = Obj("ColliderZone1", city, new Vector3(36f, 0f, -30f));
@@ -367,7 +365,7 @@ public static class CityScene
         GameObject canvasMenu = Ui("CanvasMenuMain", null);
         gc.canvasMenuMain = canvasMenu;
         gc.canvasGame = canvasGame;
-        core.mapTargetMarker = BuildMenus(canvasMenu.transform, pt);
+        gc.mapTargetLocation = BuildMenus(canvasMenu.transform, pt);
         canvasMenu.SetActive(false);
 
         GUIManager guiManager = Obj("GUIManager").AddComponent<GUIManager>();

@@ -19,6 +19,9 @@ public class GameControllerTests
         Assert.True(Play.Object("MissionTarget2").activeSelf);
         Assert.Equal(2, ArrowScript.currentWayPoint);
         Assert.Equal("MissionTarget2", RadarScript.trackedObjects[1].transform.parent.name);
+        Vector3 mapTarget = Play.Object("MapTargetMarker").transform.position;
+        Assert.Equal(new Vector3(-48f, 100f, -28f), mapTarget);
+        Assert.Equal(Play.Object("MissionTarget2").transform.position, new Vector3(mapTarget.x, 0f, mapTarget.z));
         Assert.Empty(Host.Errors);
     }
 
@@ -36,6 +39,7 @@ public class GameControllerTests
         Assert.True(Play.Object("House1").activeSelf);
         Assert.False(Play.Object("City").activeSelf);
         Assert.False(Play.Get<ETCJoystick>("JoystickWalk").enabled);
+        Assert.Equal(Play.Object("House1").transform.Find("CameraPoint1").position, Play.Object("Camera").transform.position);
 
         Host.Run(4f);
 
@@ -45,6 +49,7 @@ public class GameControllerTests
         Assert.False(Play.Object("House1").activeSelf);
         Assert.Equal(door.transform.Find("PointIn").position, player.transform.position);
         Assert.True(Play.Get<ETCJoystick>("JoystickWalk").enabled);
+        Assert.Equal("CarRadarPoint", RadarScript.trackedObjects[0].name);
         Assert.Empty(Host.Errors);
     }
 
@@ -168,6 +173,31 @@ public class GameControllerTests
             Assert.Equal(((string[])labels[i, 1])[1], Play.Get<Text>((string)labels[i, 0]).text);
         }
         Assert.Equal(TalkigsScript.GameShopString[1] + " (" + TalkigsScript.GamePurchasedString[1] + ")", Play.Get<Text>("ShopText").text);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TheLanguageButtonRelabelsTheOpenMenuAndTheMissionAndANewStartKeepsIt()
+    {
+        Play.Start();
+        Host.Run(1f);
+        Program.Control("GameController SwitchToMenuMain");
+        Program.Control("MainMenu SetActive false");
+        Program.Control("SelectLanguageMenu SetActive true");
+        Program.Control("SelectLanguageMenu SetText");
+
+        Program.Control("GameController SetLanguage 2");
+        Host.Step();
+
+        Assert.Equal(TalkigsScript.GameLanguageString[2], Play.Get<Text>("SelectLanguageTitle").text);
+        Assert.Equal(TalkigsScript.Mission1String[2], Play.Get<Text>("MissionText").text);
+
+        GameControllerScript._currentLang = 0;
+        Host.LoadScene(0);
+        Host.Run(1f);
+
+        Assert.Equal(2, GameControllerScript._currentLang);
+        Assert.Equal(TalkigsScript.Mission1String[2], Play.Get<Text>("MissionText").text);
         Assert.Empty(Host.Errors);
     }
 

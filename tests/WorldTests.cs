@@ -173,10 +173,10 @@ public class WorldTests
     }
 
     [Fact]
-    public void TheFinalDoorSavesTheGameAndLoadsTheZombieLevel()
+    public void TheFinalDoorSavesTheGameAndLoadsTheZombieLevelWithTheClockGoingOn()
     {
         Play.Start();
-        Host.Run(1f);
+        Host.Run(10f);
         Transform player = Play.Object("MainPlayer").transform;
         player.position = Play.Object("FinalDoor").transform.position + new Vector3(0f, 0f, -4f);
 
@@ -186,6 +186,8 @@ public class WorldTests
         Assert.Equal(1, Host.CurrentScene);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "savedGamesgta1.gd")));
         Assert.NotNull(GameObject.Find("ZombieLevel"));
+        Host.Run(1f);
+        Assert.Equal("00:11", Play.Get<Text>("TimeText").text);
         Assert.Empty(Host.Errors);
     }
 
