@@ -136,7 +136,9 @@ public class PoliceWalkScript : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (isDead)
+        // Trigger messages reach a disabled script too: until it is switched on, the strikes are
+        // the pedestrian's beside it.
+        if (isDead || !enabled)
         {
             return;
         }

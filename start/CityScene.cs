@@ -473,6 +473,15 @@ public static class CityScene
         map.cameraMap = Obj("MapCamera", t, new Vector3(0f, 300f, 0f));
         map.cameraMap.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         map.cameraMap.AddComponent<Camera>();
+        // The touch pad pans the map camera; MoveCamera keeps it within the map's bounds.
+        ETCTouchPad pad = Img("MapTouchPad", t).gameObject.AddComponent<ETCTouchPad>();
+        pad.axisX.directTransform = map.cameraMap.transform;
+        pad.axisX.directAction = ETCAxis.DirectAction.Translate;
+        pad.axisX.speed = 200f;
+        pad.axisY.directTransform = map.cameraMap.transform;
+        pad.axisY.directAction = ETCAxis.DirectAction.Translate;
+        pad.axisY.speed = 200f;
+        pad.onMove.AddListener(delegate { map.MoveCamera(); });
         map.currentLocation = player.Find("MapPlayerMarker").gameObject;
         map.targetLocation = Mesh("MapTargetMarker", null, new Vector3(0f, 100f, 0f));
         map.targetLocation.transform.localScale = new Vector3(20f, 20f, 0.5f);

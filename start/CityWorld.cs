@@ -80,6 +80,13 @@ public static class CityWorld
         p.roadLanes[6] = Lane("RoadS2", roads, 8, "Road", new Vector3(20f, LaneY, -64f), new Vector3(-58f, LaneY, -64f), 10f);
         p.crossRoad = p.roadLanes[3];
         p.crossRoad._IsMainRoad = true;
+        // Cars slow down at the ends of the lanes that lead into the crossroad, so that crossing it
+        // takes longer than the 2 s that CarScript holds it, and speed up again on the lane after it.
+        foreach (RoadLineScript into in new[] { p.roadLanes[1], p.roadLanes[2] })
+        {
+            into.transform.GetChild(into.transform.childCount - 1).GetComponent<WayPointCarScript>()._IsLowSpeedBeforeAction = true;
+        }
+        p.roadLanes[4].transform.GetChild(0).GetComponent<WayPointCarScript>()._IsUpSpeed = true;
 
         // Walk lanes
         p.walkLines = Obj("WalkLines", city, Vector3.zero);
@@ -174,12 +181,11 @@ public static class CityWorld
         p.pistolMan.bulletMag = Pickup("PistolManBulletMag", p.pistolMan.transform, "BulletMag");
         p.pistolMan.bulletsMagCount = 1;
 
-        p.policeman = Person("Policeman", standing, new Vector3(-18f, 0f, -8f), "Enemy", p.walkLanes[3].gameObject, 5);
+        p.policeman = Person("Policeman", standing, new Vector3(-18f, 0f, -8f), "Enemy", p.walkLanes[3].gameObject, 5, true);
         p.policeman.isTalking = true;
         p.policeman.isPoliceMan = true;
-        PoliceWalkScript policeWalk = p.policeman.gameObject.AddComponent<PoliceWalkScript>();
+        PoliceWalkScript policeWalk = p.policeman.GetComponent<PoliceWalkScript>();
         policeWalk.bullet = PistolWithBullet(p.policeman.transform, policeWalk.distanceStartShoot, out pistol);
-        policeWalk.enabled = false;
 
         p.gangsters = new WalkinPersonScript[2];
         p.gangsters[0] = Person("Gangster1", standing, new Vector3(-36f, 0f, 3f), "Enemy", p.walkLanes[3].gameObject, 5);
@@ -572,13 +578,19 @@ public static class CityWorld
     /// A pedestrian (WalkinPersonScript) walking the given lane from its first point. AudioSources:
     /// strike/shot, pain, second pain, insult, help, and for the armed a sixth, the pose sound.
     /// </summary>
-    static WalkinPersonScript Person(string name, Transform parent, Vector3 position, string tag, GameObject lane, int audioCount)
+    static WalkinPersonScript Person(string name, Transform parent, Vector3 position, string tag, GameObject lane, int audioCount, bool isPoliceMan = false)
     {
         GameObject go = Body(name, parent, position, tag, 1.5f, audioCount);
         SphereCollider fist = go.AddComponent<SphereCollider>();
         fist.isTrigger = true;
         fist.center = new Vector3(0f, 1.3f, 0.5f);
         fist.radius = 0.3f;
+        if (isPoliceMan)
+        {
+            // Off until SwitchToPoliceWithPistol; ahead of WalkinPersonScript, so that the strikes
+            // that both take reach it first once it is on.
+            go.AddComponent<PoliceWalkScript>().enabled = false;
+        }
         WalkinPersonScript person = go.AddComponent<WalkinPersonScript>();
         person.lineList = new GameObject[] { lane };
         person.currentPoint = 1;

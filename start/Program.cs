@@ -3,7 +3,7 @@
 // one a line:
 //   stick X Y                 hold whichever joystick is on (walking, shooting or car) at X, Y in -1..1
 //   release                   let go of the held sticks and the touch pad
-//   pad X Y                   hold the touch pad (camera, tank barrel) at X, Y
+//   pad X Y                   hold the touch pad (camera, tank barrel, the open map's pan) at X, Y
 //   wait SECONDS              play on for that much game time
 //   OBJECT METHOD [ARG]       a UI button: the public method it calls on that object's scripts,
 //                             e.g. "MainPlayer SitInCar", "MainPlayer StartDrive true"

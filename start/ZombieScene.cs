@@ -87,7 +87,8 @@ public static class ZombieScene
     /// A zombie on layer "Zombie", tagged "Zombie" (the bullets' enemy tag): Animator (doAttack enters
     /// "Attack"), CapsuleCollider, NavMeshAgent, a kinematic Rigidbody, ZombieScript, the head with
     /// its AudioSource, the bite strike collider tagged "BiteStrike" in front, and ragdoll parts held
-    /// by RigidbodyManager until death.
+    /// by RigidbodyManager until death. Only the body is on "Zombie", which a car takes for the
+    /// zombie itself; the bite strike and the ragdoll parts are on "Ignore Raycast".
     /// </summary>
     static ZombieScript Zombie(string name, Transform parent, Vector3 position, float angle)
     {
@@ -109,7 +110,7 @@ public static class ZombieScene
         Obj("ZombieMesh", t).AddComponent<SkinnedMeshRenderer>();
         GameObject head = Obj("Head", t, new Vector3(0f, 1.7f, 0.1f));
         head.AddComponent<AudioSource>();
-        GameObject bite = Obj("BiteStrike", t, new Vector3(0f, 1.3f, 0.8f), "BiteStrike", "Zombie");
+        GameObject bite = Obj("BiteStrike", t, new Vector3(0f, 1.3f, 0.8f), "BiteStrike", "Ignore Raycast");
         SphereCollider biteCollider = bite.AddComponent<SphereCollider>();
         biteCollider.isTrigger = true;
         biteCollider.radius = 0.3f;
@@ -124,7 +125,7 @@ public static class ZombieScene
         ragdoll.Items = new Rigidbody[partNames.Length];
         for (int i = 0; i < partNames.Length; i++)
         {
-            GameObject part = Obj(name + partNames[i], t, partPositions[i], "Untagged", "Zombie");
+            GameObject part = Obj(name + partNames[i], t, partPositions[i], "Untagged", "Ignore Raycast");
             Rigidbody partBody = part.AddComponent<Rigidbody>();
             partBody.mass = 10f;
             partBody.drag = 2f;

@@ -195,6 +195,26 @@ public class CarTests
     }
 
     [Fact]
+    public void AZombieThatBrushesACarWithItsBiteStrikeIsHurtByItsBodyAlone()
+    {
+        Play.Start(1);
+        Host.Run(1f);
+        Play.Steal(Play.Get<CarScript>("ParkedCar"));
+        Transform drive = Play.Object("ParkedCarDrive").transform;
+        ZombieScript zombie = Play.Get<ZombieScript>("Zombie1");
+        Program.Control("MainPlayer StartDrive true");
+        Play.WaitFor(() => drive.position.z > 0f, 10f);
+
+        // East of the road it walks west, to its wander point: the bite strike ahead of its body
+        // meets the car's side first.
+        zombie.transform.position = new Vector3(11.8f, 0f, 4f);
+        Play.WaitFor(() => zombie.hp < 100f, 2f);
+
+        Assert.Equal(100f - 15f, zombie.hp);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void SitInCarWhileDrivingBrakesParksTheCarAndPutsThePlayerOnFootBesideIt()
     {
         Play.Start();

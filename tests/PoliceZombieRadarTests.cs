@@ -68,6 +68,32 @@ public class PoliceZombieRadarTests
     }
 
     [Fact]
+    public void ThePolicemanStruckOnceTurnsPoliceAndTakesTheStrikesThatFollowUntilHeIsDead()
+    {
+        Play.Start();
+        Host.Run(1f);
+        PoliceWalkScript police = Play.Get<PoliceWalkScript>("Policeman");
+        Play.Object("MainPlayer").transform.position = new Vector3(-18f, 0f, -9.2f);     // facing him
+        Host.Run(0.2f);
+
+        Program.Control("MainPlayer StartJabAnimation");
+        Host.Run(1.5f);
+        Assert.True(police.enabled);
+        Assert.Equal(100, police.currentHealth);
+
+        for (int health = 65; health > 0; health -= 35)
+        {
+            Program.Control("MainPlayer StartJabAnimation");
+            Host.Run(1.5f);
+            Assert.Equal(health, police.currentHealth);
+        }
+        Program.Control("MainPlayer StartJabAnimation");
+        Host.Run(1.5f);
+        Assert.True(police.isDead);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void AZombieWandersChasesAndAttacksThePlayerThenDiesUnderBulletsAsARagdoll()
     {
         Play.Start(1);

@@ -71,6 +71,33 @@ public class TrafficTests
     }
 
     [Fact]
+    public void CarsLetGoOfTheCrossroadOnceTheyHaveCrossedIt()
+    {
+        Play.Start();
+        Play.Object("MainPlayer").transform.position = new Vector3(36f, 0f, -12f);
+        int crossings = 0;
+        float held = 0f;
+        float longestHeld = 0f;
+        for (float t = 0f; t < 60f; t += Host.FrameTime)
+        {
+            Host.Step();
+            if (CarScript.CrossRoadBusy.Count > 0)
+            {
+                crossings += held == 0f ? 1 : 0;
+                held += Host.FrameTime;
+                longestHeld = Math.Max(longestHeld, held);
+            }
+            else
+            {
+                held = 0f;
+            }
+        }
+        Assert.True(crossings >= 2);
+        Assert.True(longestHeld < 5f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void TrafficPeopleBringAPedestrianUpOnAWalkLaneAndItWalksItsPoints()
     {
         Play.Start();

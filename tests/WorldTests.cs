@@ -276,7 +276,7 @@ public class WorldTests
     // 27: map
 
     [Fact]
-    public void TheMapZoomsStepByStepKeepsInBoundsAndResets()
+    public void TheMapZoomsStepByStepKeepsThePadsPanInBoundsAndResets()
     {
         Play.Start();
         Host.Run(1f);
@@ -292,9 +292,10 @@ public class WorldTests
         Host.Run(0.4f);
         Assert.Equal(70f, map.fieldOfView, 3);
         Assert.Equal(24f, marker.localScale.x, 3);
-        // Zoomed out, the pan reaches less far east and west: 500 / 1.1.
-        map.transform.position = new Vector3(900f, 300f, -900f);
-        Program.Control("MapMenu MoveCamera");
+        // Zoomed out, the touch pad's pan reaches less far east and west: 500 / 1.1.
+        Program.Control("pad 1 -1");
+        Host.Run(6f);
+        Program.Control("release");
         Assert.Equal(500f / 1.1f, map.transform.position.x, 2);
         Assert.Equal(-400f, map.transform.position.z);
 
@@ -306,8 +307,9 @@ public class WorldTests
         Assert.Equal(70f, map.fieldOfView, 3);
         Assert.Equal(24f, marker.localScale.x, 3);
         // Zooming in puts the bounds back.
-        map.transform.position = new Vector3(-900f, 300f, 900f);
-        Program.Control("MapMenu MoveCamera");
+        Program.Control("pad -1 1");
+        Host.Run(6f);
+        Program.Control("release");
         Assert.Equal(new Vector3(-500f, 300f, 50f), map.transform.position);
 
         Program.Control("MapMenu ExitMenu");

@@ -8,9 +8,12 @@ using UnityEngine;
 [Serializable]
 public class ETCAxis
 {
+    public enum DirectAction { Rotate, Translate }
+
     public Transform directTransform;
+    public DirectAction directAction = DirectAction.Rotate;
     public float axisValue;
-    public float speed = 120f;   // touch pad turn, degrees per second at full deflection
+    public float speed = 120f;   // touch pad: degrees (Rotate) or metres (Translate) per second at full deflection
 }
 
 public abstract class ETCBase : MonoBehaviour
@@ -156,7 +159,8 @@ public class ETCJoystick : ETCBase
 
 public class ETCTouchPad : ETCBase
 {
-    // While held: turn axisX.directTransform about up by the pad's x value, then the listeners.
+    // While held: turn axisX.directTransform about up by the pad's x value, or move each axis's
+    // transform along its own right (x) and up (y), then the listeners.
     void Update()
     {
         if (!isOnDrag)
@@ -164,9 +168,17 @@ public class ETCTouchPad : ETCBase
             return;
         }
         Vector2 pad = StickValue();
-        if (axisX.directTransform != null)
+        if (axisX.directTransform != null && axisX.directAction == ETCAxis.DirectAction.Translate)
+        {
+            axisX.directTransform.position += axisX.directTransform.right * pad.x * axisX.speed * Time.deltaTime;
+        }
+        else if (axisX.directTransform != null)
         {
             axisX.directTransform.rotation = Quaternion.Euler(0f, pad.x * axisX.speed * Time.deltaTime, 0f) * axisX.directTransform.rotation;
+        }
+        if (axisY.directTransform != null && axisY.directAction == ETCAxis.DirectAction.Translate)
+        {
+            axisY.directTransform.position += axisY.directTransform.up * pad.y * axisY.speed * Time.deltaTime;
         }
         onMove.Invoke(pad);
     }
