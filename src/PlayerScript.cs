@@ -105,6 +105,10 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
     
     public GameObject iconHand, iconPistol, iconBat, iconRifle, iconMachinGun, iconCar, iconStrike, iconKick, iconShoot;
     public GameObject bat,  pistol, rifle, machineGun, pistolMuzzle, rifleMuzzle, machineGunMuzzle, bullet, bulletPosition, pistolAim, briefcase;
+    /// <summary>
+    /// The zombie level's raycast bullet (bulletScript), fired from bulletPosition with each shot there.
+    /// </summary>
+    public GameObject zombieBullet;
     public Text bulletText;
 
     public GameObject[] policeCarAdditional;
@@ -1333,6 +1337,16 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
                 _IsGotBat = true;
             }
 
+            other.gameObject.SetActive(false);
+        }
+        else if (other.gameObject.tag == "Rifle")
+        {
+            _IsGotRifle = true;
+            other.gameObject.SetActive(false);
+        }
+        else if (other.gameObject.tag == "MachineGun")
+        {
+            _IsGotMachinGan = true;
             other.gameObject.SetActive(false);
         }
         else if (GameControllerScript._IsZombieGame && other.gameObject.tag != "Ground")
@@ -3383,6 +3397,10 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         }
 
         bullet.SetActive(true);
+        if (GameControllerScript._IsZombieGame)
+        {
+            Instantiate(zombieBullet, bulletPosition.transform.position, bulletPosition.transform.rotation);
+        }
 
         yield return new WaitForSeconds(0.05f);
 
@@ -3710,6 +3728,8 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         {
             _CarGangedNav.transform.position = _CarGangedForDrive.transform.position;
             _CarGangedNav.transform.rotation = _CarGangedForDrive.transform.rotation;
+            // Out of the drive car before it goes off, or the player, and this coroutine, go off with it.
+            this.transform.parent = parentMainPlayer;
             _CarGangedForDrive.SetActive(false);
             _CarGangedNav.SetActive(true);
             this.transform.position = _CarGangedNav.GetComponentInChildren<CarScript>()._PointExitCar.transform.position;

@@ -47,6 +47,7 @@ public static class CityScene
         ps.policeCarFirstAdditional = world.policeCarFirstAdditional;
         ps.zones = world.zones;
         ps.helicopter = world.helicopter;
+        ps.helicopter.AddComponent<HelicopterScript>();
         ps.TankBullet = world.tankShoot;
         foreach (CarController controller in world.cars.GetComponentsInChildren<CarController>(true))
         {
@@ -67,6 +68,8 @@ public static class CityScene
         Pickup("BatPickup", pickups, new Vector3(0f, 0.3f, 6f), "Bat");
         Pickup("PistolPickup", pickups, new Vector3(0f, 0.3f, 9f), "Pistol");
         Pickup("BulletMagPickup", pickups, new Vector3(0f, 0.3f, 12f), "BulletMag");
+        Pickup("RiflePickup", pickups, new Vector3(-2f, 0.3f, 9f), "Rifle");
+        Pickup("MachineGunPickup", pickups, new Vector3(2f, 0.3f, 9f), "MachineGun");
 
         // Houses and their doors. The doors stand outside the city and the houses, since the talk
         // runs as the door's coroutine while it switches those off.
@@ -250,8 +253,9 @@ public static class CityScene
         ps.briefcase = Mesh("Briefcase", hand, new Vector3(0f, -0.3f, 0f));
         // The probe and shot: a trigger reaching ahead of the player, on while aiming or shooting.
         // Its own kinematic body keeps what it touches from reaching the player's script; it
-        // starts clear of the player's colliders.
-        ps.bullet = Obj("BulletPlayer", pt, Vector3.zero, "BulletPlayer");
+        // starts clear of the player's colliders. On "Ignore Raycast", so that the zombie level's
+        // raycast bullet, fired with it, flies through it.
+        ps.bullet = Obj("BulletPlayer", pt, Vector3.zero, "BulletPlayer", "Ignore Raycast");
         Rigidbody shotBody = ps.bullet.AddComponent<Rigidbody>();
         shotBody.isKinematic = true;
         shotBody.useGravity = false;

@@ -41,7 +41,7 @@ public static class CityWorld
         public WalkinPersonScript knifeMan;
         public WalkinPersonScript talker;                // "Talker": standing, talking on the phone
         public WalkinPersonScript pistolMan;             // "PistolMan": standing, armed
-        public WalkinPersonScript policeman;             // "Policeman", with a disabled PoliceWalkScript beside it
+        public WalkinPersonScript policeman;             // "Policeman", with a disabled PoliceWalkScript ahead of it
         public WalkinPersonScript[] gangsters;           // "Gangster1", "Gangster2", guarding the dollar pack
         public DollarPackScript dollarPack;              // "DollarPack"
         public GameObject[] buildings;

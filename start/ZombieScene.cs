@@ -7,9 +7,6 @@ using static SceneKit;
 
 public static class ZombieScene
 {
-    /// <summary>The raycast bullet prefab ("ZombieBullet", bulletScript): Instantiate it where a gun fires.</summary>
-    public static GameObject BulletPrefab;
-
     public static void Build()
     {
         // The camera, GameController (isZombieGame), player and HUD as the city has them.
@@ -24,6 +21,7 @@ public static class ZombieScene
         // zones and a police car that stay off unless the wanted level calls them.
         ps.cars = Obj("Cars", t, Vector3.zero);
         ps.helicopter = Obj("Helicopter", t, new Vector3(0f, 30f, 0f));
+        ps.helicopter.AddComponent<HelicopterScript>();
         ps.zones = Obj("Zones", t, Vector3.zero);
         PoliceWalkScript[] officers;
         ps.policeCarFirstAdditional = CityWorld.PoliceCar("PoliceCarFirstAdditional", ps.cars.transform, new Vector3(-60f, 0f, 0f), 2, out officers).gameObject;
@@ -74,13 +72,14 @@ public static class ZombieScene
         GameObject hitEffect = Obj("HitEffect", null, Vector3.zero);
         hitEffect.AddComponent<ParticleSystem>();
         Host.MakePrefab(hitEffect);
-        BulletPrefab = Mesh("ZombieBullet", null, Vector3.zero);
-        bulletScript bullet = BulletPrefab.AddComponent<bulletScript>();
+        // The raycast bullet prefab ("ZombieBullet", bulletScript) that each of the player's shots fires.
+        ps.zombieBullet = Mesh("ZombieBullet", null, Vector3.zero);
+        bulletScript bullet = ps.zombieBullet.AddComponent<bulletScript>();
         bullet.Speed = 100f;
         bullet.time = 3f;
         bullet.hitEffect = hitEffect.transform;
         bullet.layers = (1 << LayerMask.NameToLayer("Default")) | (1 << LayerMask.NameToLayer("Zombie")) | (1 << LayerMask.NameToLayer("Building"));
-        Host.MakePrefab(BulletPrefab);
+        Host.MakePrefab(ps.zombieBullet);
     }
 
     /// <summary>

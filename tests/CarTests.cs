@@ -64,6 +64,40 @@ public class CarTests
     }
 
     [Fact]
+    public void AtFiveStarsTheHelicopterHangsOverThePlayerAndEachHitCostsTwentyFiveUntilTheGameIsOver()
+    {
+        Play.Start();
+        Host.Run(1f);
+        Transform tank = EnterTank();
+        Transform player = Play.Object("MainPlayer").transform;
+        Transform helicopter = Play.Object("Helicopter").transform;
+        // The tank's shell on the parked car gives three stars and calls the first police car;
+        // on that car, five.
+        SteerTo(tank, Play.Object("ParkedCar").transform.position);
+        Program.Control("MainPlayer TankFire");
+        Host.Run(2f);
+        Transform police = Play.Object("PoliceCarFirstAdditional").transform;
+        for (int i = 0; i < 10 && PlayerScript._CurrentStar < 5; i++)
+        {
+            SteerTo(tank, police.position);
+            Program.Control("MainPlayer TankFire");
+            Host.Run(1f);
+        }
+        Play.WaitFor(() => helicopter.gameObject.activeSelf, 2f);
+
+        for (int health = 75; health >= -25; health -= 25)
+        {
+            Play.WaitFor(() => PlayerScript.currentHealth <= health, 5f);
+            Assert.Equal(health, PlayerScript.currentHealth);
+            Host.Step();
+            Assert.Equal(player.position + new Vector3(0f, 30f, 0f), helicopter.position);
+        }
+        Assert.True(PlayerScript._IsDead);
+        Play.WaitFor(() => Play.Object("CanvasGameOver").activeSelf, 15f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void BumpingAParkedCarMakesItReadyAndSitInCarTakesItFromItsDriver()
     {
         Play.Start();

@@ -11,6 +11,14 @@ public class OnFootTests
         return Play.Object("MainPlayer").transform;
     }
 
+    /// <summary>Stands the player 8 m south of the target facing north, or 8 m west facing east, for a second.</summary>
+    static void StandBefore(Component target, bool fromWest = false)
+    {
+        Player().position = target.transform.position + (fromWest ? new Vector3(-8f, 0f, 0f) : new Vector3(0f, 0f, -8f));
+        Player().rotation = Quaternion.Euler(0f, fromWest ? 90f : 0f, 0f);
+        Host.Run(1f);
+    }
+
     /// <summary>Lets frames run until the player's health changes (at most the given time); returns the loss.</summary>
     static int HealthLostWithin(float seconds)
     {
@@ -145,18 +153,14 @@ public class OnFootTests
         Assert.Equal("8", ammo.text);
 
         WalkinPersonScript talker = Play.Get<WalkinPersonScript>("Talker");
-        Player().position = talker.transform.position + new Vector3(0f, 0f, -8f);
-        Player().rotation = Quaternion.identity;
-        Host.Run(1f);
+        StandBefore(talker);
         Program.Control("MainPlayer ShootPistol");
         Host.Run(1.5f);
         Assert.Equal("7", ammo.text);
         Assert.True(talker.isDead);
 
         CarScript car = Play.Get<CarScript>("ParkedCar");
-        Player().position = car.transform.position + new Vector3(-8f, 0f, 0f);
-        Player().rotation = Quaternion.Euler(0f, 90f, 0f);
-        Host.Run(1f);
+        StandBefore(car, true);
         Program.Control("MainPlayer ShootPistol");
         Host.Run(1.5f);
         Assert.Equal("6", ammo.text);
@@ -173,9 +177,7 @@ public class OnFootTests
         Host.Run(1f);
         Program.Control("MainPlayer SetWeaponState true");
         WalkinPersonScript talker = Play.Get<WalkinPersonScript>("Talker");
-        Player().position = talker.transform.position + new Vector3(0f, 0f, -8f);
-        Player().rotation = Quaternion.identity;
-        Host.Run(1f);
+        StandBefore(talker);
 
         Program.Control("MainPlayer ShootPistol");
         Host.Step();
@@ -188,16 +190,39 @@ public class OnFootTests
     }
 
     [Fact]
-    public void TheMachineGunFiresWhileItsButtonIsHeld()
+    public void TheRiflePickedUpShootsTheAimedPedestrianAndTheMachineGunFiresAtTheCarWhileItsButtonIsHeld()
     {
         Play.Start();
-        PlayerScript._IsGotMachinGan = true;
         Host.Run(1f);
+        // The rifle and the machine gun lie 2 m west and east of the pistol, 9 m ahead.
+        foreach (float x in new[] { -2f, 2f })
+        {
+            Player().position = new Vector3(x, 0f, 7f);
+            Program.Control("stick 0 1");
+            Host.Run(0.6f);
+            Program.Control("release");
+        }
+        Assert.False(Play.Object("RiflePickup").activeSelf);
+        Assert.False(Play.Object("MachineGunPickup").activeSelf);
+
+        Program.Control("MainPlayer SetWeaponState true");
+        Host.Step();
+        Assert.True(Play.Object("IconRifle").activeInHierarchy);
+        Text ammo = Play.Get<Text>("BulletText");
+        Assert.Equal("20", ammo.text);
+        WalkinPersonScript talker = Play.Get<WalkinPersonScript>("Talker");
+        StandBefore(talker);
+        Program.Control("MainPlayer ShootPistol");
+        Host.Run(1.5f);
+        Assert.Equal("19", ammo.text);
+        Assert.True(talker.isDead);
+
         Program.Control("MainPlayer SetWeaponState true");
         Host.Step();
         Assert.True(Play.Object("IconMachinGun").activeInHierarchy);
-        Assert.Equal("200", Play.Get<Text>("BulletText").text);
-
+        Assert.Equal("200", ammo.text);
+        CarScript car = Play.Get<CarScript>("ParkedCar");
+        StandBefore(car, true);
         for (int i = 0; i < 50; i++)
         {
             Program.Control("MainPlayer ShootMachineGun");
@@ -205,7 +230,8 @@ public class OnFootTests
         }
         Host.Run(0.5f);
         Assert.True(PlayerScript.currentBulletsMachineGan < 195);
-        Assert.Equal(PlayerScript.currentBulletsMachineGan.ToString(), Play.Get<Text>("BulletText").text);
+        Assert.Equal(PlayerScript.currentBulletsMachineGan.ToString(), ammo.text);
+        Assert.True(car.currentCarHealth < 100);
 
         int left = PlayerScript.currentBulletsMachineGan;
         Host.Run(1f);

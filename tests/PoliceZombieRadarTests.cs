@@ -94,9 +94,10 @@ public class PoliceZombieRadarTests
     }
 
     [Fact]
-    public void AZombieWandersChasesAndAttacksThePlayerThenDiesUnderBulletsAsARagdoll()
+    public void AZombieWandersChasesAndAttacksThePlayerThenDiesUnderPistolShotsAsARagdoll()
     {
         Play.Start(1);
+        PlayerScript._IsGotPistol = true;
         Host.Run(1f);
         GameObject player = Play.Object("MainPlayer");
         ZombieScript zombie = Play.Get<ZombieScript>("Zombie1");
@@ -132,13 +133,15 @@ public class PoliceZombieRadarTests
         Assert.True(PlayerScript.currentHealth < 100);
         Assert.Equal(PlayerScript.currentHealth / 100f, Play.Get<Slider>("HealthSlider").value);
 
-        // Four raycast bullets from the player's chest (30.25 each).
-        Vector3 from = player.transform.position + new Vector3(0f, 1f, 0f);
+        // Four pistol shots, each with a raycast bullet (30.25 each).
+        Program.Control("MainPlayer SetWeaponState true");
         for (int i = 0; i < 4; i++)
         {
-            Vector3 aim = zombie.transform.position + new Vector3(0f, 1f, 0f) - from;
-            Object.Instantiate(ZombieScene.BulletPrefab, from, Quaternion.LookRotation(aim));
-            Host.Run(0.2f);
+            Vector3 aim = zombie.transform.position - player.transform.position;
+            aim.y = 0f;
+            player.transform.rotation = Quaternion.LookRotation(aim);
+            Program.Control("MainPlayer ShootPistol");
+            Host.Run(1f);
         }
         Assert.False(zombie.enabled);
         Assert.Equal("Untagged", zombie.tag);

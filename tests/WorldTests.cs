@@ -113,15 +113,18 @@ public class WorldTests
     // 20: bullets
 
     [Fact]
-    public void ARaycastBulletDamagesAZombieAndLeavesItsHitEffect()
+    public void APistolShotInTheZombieLevelFiresARaycastBulletThatDamagesAZombieAndLeavesItsHitEffect()
     {
         Play.Start(1);
+        PlayerScript._IsGotPistol = true;
         Host.Run(0.5f);
+        Program.Control("MainPlayer SetWeaponState true");
         ZombieScript zombie = Play.Get<ZombieScript>("Zombie1");
-        Vector3 target = zombie.transform.position + new Vector3(0f, 1f, 0f);
-        Vector3 muzzle = target + new Vector3(0f, 0f, -10f);
+        Transform player = Play.Object("MainPlayer").transform;
+        player.position = zombie.transform.position + new Vector3(0f, 0f, -10f);
+        player.rotation = Quaternion.identity;
 
-        Object.Instantiate(ZombieScene.BulletPrefab, muzzle, Quaternion.LookRotation(target - muzzle));
+        Program.Control("MainPlayer ShootPistol");
         Host.Run(0.5f);
 
         Assert.Equal(100f - 30.25f, zombie.hp, 3);
