@@ -479,12 +479,12 @@ public static class CityScene
         map.cameraMap.AddComponent<Camera>();
         // The touch pad pans the map camera; MoveCamera keeps it within the map's bounds.
         ETCTouchPad pad = Img("MapTouchPad", t).gameObject.AddComponent<ETCTouchPad>();
-        pad.axisX.directTransform = map.cameraMap.transform;
-        pad.axisX.directAction = ETCAxis.DirectAction.Translate;
-        pad.axisX.speed = 200f;
-        pad.axisY.directTransform = map.cameraMap.transform;
-        pad.axisY.directAction = ETCAxis.DirectAction.Translate;
-        pad.axisY.speed = 200f;
+        foreach (ETCAxis axis in new[] { pad.axisX, pad.axisY })
+        {
+            axis.directTransform = map.cameraMap.transform;
+            axis.directAction = ETCAxis.DirectAction.Translate;
+            axis.speed = 200f;
+        }
         pad.onMove.AddListener(delegate { map.MoveCamera(); });
         map.currentLocation = player.Find("MapPlayerMarker").gameObject;
         map.targetLocation = Mesh("MapTargetMarker", null, new Vector3(0f, 100f, 0f));

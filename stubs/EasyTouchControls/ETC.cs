@@ -168,13 +168,16 @@ public class ETCTouchPad : ETCBase
             return;
         }
         Vector2 pad = StickValue();
-        if (axisX.directTransform != null && axisX.directAction == ETCAxis.DirectAction.Translate)
+        if (axisX.directTransform != null)
         {
-            axisX.directTransform.position += axisX.directTransform.right * pad.x * axisX.speed * Time.deltaTime;
-        }
-        else if (axisX.directTransform != null)
-        {
-            axisX.directTransform.rotation = Quaternion.Euler(0f, pad.x * axisX.speed * Time.deltaTime, 0f) * axisX.directTransform.rotation;
+            if (axisX.directAction == ETCAxis.DirectAction.Translate)
+            {
+                axisX.directTransform.position += axisX.directTransform.right * pad.x * axisX.speed * Time.deltaTime;
+            }
+            else
+            {
+                axisX.directTransform.rotation = Quaternion.Euler(0f, pad.x * axisX.speed * Time.deltaTime, 0f) * axisX.directTransform.rotation;
+            }
         }
         if (axisY.directTransform != null && axisY.directAction == ETCAxis.DirectAction.Translate)
         {
