@@ -1209,6 +1209,7 @@ public class CarScript : MonoBehaviour
 			}
 			else//	новый текущий оч-ень большой
 			{
+				currentPoint=points.GetLength(0)-1;
 				transform.position=points[points.GetLength(0)-1].position;	//позиция движения фары в игровуюшке последней точки траектории, если вдруг диаметр пощитается не правильно
 			}
 			

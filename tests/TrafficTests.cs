@@ -71,6 +71,25 @@ public class TrafficTests
     }
 
     [Fact]
+    public void ACarPutOnALaneFarFromThePlayerPastItsEndStandsOnItsLastPoint()
+    {
+        Play.Start();
+        RoadLineScript s1 = Play.Get<RoadLineScript>("RoadS1");
+        CarScript car = Play.Get<CarScript>("PoliceCar");
+        // Every point of RoadS1 is out of sight of the player; the car's index is left from a longer lane.
+        Play.Object("MainPlayer").transform.position = new Vector3(-60f, 0f, 60f);
+        Host.Step();
+        car.currentPoint = 11;
+        car.SetCarOnRoadLine(s1, Play.Get<RoadLineScript>("RoadM"));
+
+        Vector3 last = s1.pointList[s1.pointList.Length - 1].position;
+        Assert.Equal(s1.pointList.Length - 1, car.currentPoint);
+        Assert.Equal(last, car.transform.position);
+        Host.Run(1f);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void CarsLetGoOfTheCrossroadOnceTheyHaveCrossedIt()
     {
         Play.Start();
