@@ -245,7 +245,7 @@ public class CarBlow : MonoBehaviour {
 	
 	/// <summary>
 	/// Undoes a blow-up by removing the added Rigidbodies and restoring the poses captured in
-	/// Start. Wheel scripts stay disabled.
+	/// Start. Wheel scripts are switched back on.
 	/// </summary>
 	public void BackFromBlow(){
 		GetComponent<BoxCollider>().enabled=true;
@@ -288,7 +288,7 @@ public class CarBlow : MonoBehaviour {
 			wheelList[i].GetComponent<CapsuleCollider>().enabled=false;
 			wheelList[i].transform.localPosition=positionWheelList[i];
 			wheelList[i].transform.localRotation=rotationWheelList[i];
-			wheelList[i].GetComponent<WheelCarScript>().enabled=false;
+			wheelList[i].GetComponent<WheelCarScript>().enabled=true;
 		}
 	}    
 }

@@ -396,7 +396,7 @@ public class CarScript : MonoBehaviour
 						}
 						else//		если далеко
 						{
-							if(isNowLowPoly==false||(highPolyMesh.activeSelf==false))//		если сейчас хай поли	или хай выкл
+							if(isNowLowPoly==false)//		если сейчас хай поли
 							{
 								// A blowable car at zero or less health keeps its current meshes,
 								// so a wreck is never swapped for an intact low-poly model. The
@@ -611,7 +611,7 @@ public class CarScript : MonoBehaviour
 
 										lowPolyMesh.SetActive(true);//		активировать лоу поли
 										highPolyMesh.SetActive(false);//		деактивировать хай поли
-										if(carFireNav.activeSelf)
+										if(carFireNav!=null&&carFireNav.activeSelf)
 										{
 											carFireNav.SetActive(false);// 		выкл огня если был включен
 										}
@@ -628,7 +628,7 @@ public class CarScript : MonoBehaviour
 										{
 												lowPolyMesh.SetActive(true);//		активировать лоу поли
 												highPolyMesh.SetActive(false);//		деактивировать хай поли
-												if(carFireNav.activeSelf)
+												if(carFireNav!=null&&carFireNav.activeSelf)
 												{
 													carFireNav.SetActive(false);// 		выкл огня если был включен
 												}
@@ -646,7 +646,7 @@ public class CarScript : MonoBehaviour
 									{
 										lowPolyMesh.SetActive(false);//		деактивировать лоу поли
 										highPolyMesh.SetActive(false);//		деактивировать хай поли	
-										if(carFireNav.activeSelf)
+										if(carFireNav!=null&&carFireNav.activeSelf)
 										{
 											carFireNav.SetActive(false);// 		выкл огня если был включен
 										}										
@@ -1079,6 +1079,7 @@ public class CarScript : MonoBehaviour
 		playerS._CarGangedNav.GetComponent<CarScript>().SetDamage(damage);//	необходимые разломы от столкновения на 35-50 процентов повреждения фары
 		if(needImpuls)//	нужно толкнуть фору
 		{
+			bool wallDetection=playerS.joystickCarScript.enableWallDetection;
 			playerS.joystickCarScript.enableWallDetection=false;//	стена не считается, просто подталкиваем игровую машину вперед
 			// Camera follow distance and height are raised by half while the hit plays out, then
 			// divided back by the same 1.5 after 0.5 s, or after 1 s for a front hit. For example,
@@ -1107,7 +1108,7 @@ public class CarScript : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 			playerS.joystickCarScript.followDistance=playerS.joystickCarScript.followDistance/1.5f;//	дистанция преследвоания машины вернуть обратно		
 			playerS.joystickCarScript.followHeight=playerS.joystickCarScript.followHeight/1.5f;//	высота преследвоания машины вернуть обратно
-			playerS.joystickCarScript.enableWallDetection=false;
+			playerS.joystickCarScript.enableWallDetection=wallDetection;
 		}
 		// If the stolen car's health is gone, the player is taken out of it and the blast sound
 		// plays from this car.

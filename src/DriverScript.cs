@@ -7,7 +7,7 @@ public class DriverScript : MonoBehaviour {
 
 	void Awake() {
 		anim = GetComponent<Animator>();
-        // The Animator is optional here, but DragFronCar uses it without a check.
+        // The Animator is optional, here and in DragFronCar.
         if(anim)
         {
 		    anim.SetTrigger("Drive");
@@ -15,7 +15,7 @@ public class DriverScript : MonoBehaviour {
 	}
 
 	public void DragFronCar() {
-		anim.SetTrigger("PullOutCar");
+		if(anim) anim.SetTrigger("PullOutCar");
 		StartCoroutine(flyFromDoor());
 	}
 

@@ -3311,8 +3311,6 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
     public IEnumerator FindAimForShoot()
     {
 
-        AimCoordinateFixed *= 1000;
-
         AimCoordinateList.Clear();
         _IsFindingAimForShoot = true;
         bullet.SetActive(true);

@@ -62,7 +62,7 @@ public class TankShoot : MonoBehaviour {
         PlayerScript._IsJabStrikeShootNow = true;
         blowObject.SetActive(false);
         transform.localPosition = startPositoin;
-        transform.localRotation = new Quaternion(0, 0, 0, 0);
+        transform.localRotation = localRot;
         boxCollider.enabled = true;
         rigBody.isKinematic = false;
         // The shell is pushed along -up and the tank body recoils along +up with 3000. After 0.2 s

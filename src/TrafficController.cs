@@ -46,8 +46,7 @@ public class TrafficController : MonoBehaviour {
 	void Update () {
         
         if (time + 0.5f < Time.time) {
-            // CarScriptList stays null until CountAllLines finishes. If the car container has no
-            // children it stays null for good, and the coroutine is restarted every 2.5 s.
+            // CarScriptList stays null until CountAllLines finishes.
             if (CarScriptList == null) {
                 time = Time.time + 2f;
                 StartCoroutine(CountAllLines());
@@ -154,8 +153,8 @@ public class TrafficController : MonoBehaviour {
         // Each child of the container holds a CarScript somewhere below it. IDs start at 1, and
         // all cars start inactive until they arise.
         int childCount = carListParentConteiner.transform.childCount;
+        CarScriptList = new CarScript[childCount];
         if (childCount > 0) {
-            CarScriptList = new CarScript[childCount];
             for (int i = 0; i < childCount; i++) {
                 CarScriptList[i] = carListParentConteiner.transform.GetChild(i).gameObject.GetComponentInChildren<CarScript>();
                 CarScriptList[i].timeLastRemove = Time.time;

@@ -43,8 +43,7 @@ public class TrafficPeopleController : MonoBehaviour {
 	void Update () {
         
         if (time + 0.5f < Time.time) {
-            // PeopleScriptList stays null until CountAllLines finishes, and stays null for good if
-            // the container has no children.
+            // PeopleScriptList stays null until CountAllLines finishes.
             if (PeopleScriptList == null) {
                 time = Time.time + 2f;
                 StartCoroutine(CountAllLines());
@@ -110,8 +109,8 @@ public class TrafficPeopleController : MonoBehaviour {
         }
         // Pedestrian pool: IDs start at 1 and all start inactive.
         int childCount = peopleListParentConteiner.transform.childCount;
+        PeopleScriptList = new WalkinPersonScript[childCount];
         if (childCount > 0) {
-            PeopleScriptList = new WalkinPersonScript[childCount];
             for (int i = 0; i < childCount; i++) {
                 PeopleScriptList[i] = peopleListParentConteiner.transform.GetChild(i).gameObject.GetComponentInChildren<WalkinPersonScript>();
                 PeopleScriptList[i].timeLastRemove = Time.time;

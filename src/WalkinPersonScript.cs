@@ -899,10 +899,10 @@ public class WalkinPersonScript : MonoBehaviour
             {
                 if (PlayerScript._IsJabStrikeShootNow && CarPlayerScript.isInTankNow)
                 {
-                    // 350 damage kills any pedestrian at up to 350 health; the blow direction is
-                    // the negated world position of the bullet.
+                    // 350 damage kills any pedestrian at up to 350 health; the blow pushes the
+                    // body away from the shell.
                     currentHealth -= 350;
-                    StartCoroutine(TakeDamageFromBlow(-other.transform.position));
+                    StartCoroutine(TakeDamageFromBlow(transform.position - other.transform.position));
 
                 }
             }
@@ -1207,6 +1207,7 @@ public class WalkinPersonScript : MonoBehaviour
                     if (oldLineScript.startRoadLineList[0].gameObject.Equals(lineList[i]))
                     {
                         currentLine = i;
+                        points = oldLineScript.startRoadLineList[0].pointList;
                         break;
                     }
                 }
@@ -1516,12 +1517,12 @@ public class WalkinPersonScript : MonoBehaviour
             // The bullet object is shown for 0.25 s and then returned to its muzzle pose and
             // hidden, so the same object is reused for every shot.
             bullet.SetActive(true);
-            rigid.isKinematic = false;
-            rigid.AddForce(bullet.transform.forward * distanceStartShoot * 1.5f);
+            bullet.GetComponent<Rigidbody>().isKinematic = false;
+            bullet.GetComponent<Rigidbody>().AddForce(bullet.transform.forward * distanceStartShoot * 1.5f);
             shootAudio.Play();
             yield return new WaitForSeconds(0.25f);
-            rigid.isKinematic = true;
-            rigid.velocity = Vector3.zero;
+            bullet.GetComponent<Rigidbody>().isKinematic = true;
+            bullet.GetComponent<Rigidbody>().velocity = Vector3.zero;
             bullet.transform.position = bulletPosition.transform.position;
             bullet.transform.rotation = bulletPosition.transform.rotation;
             bullet.SetActive(false);
@@ -1614,6 +1615,10 @@ public class WalkinPersonScript : MonoBehaviour
             if (!nav)
             {
                 nav = GetComponent<NavMeshAgent>();
+            }
+            if (!destinationPlayer)
+            {
+                destinationPlayer = GameObject.Find("MainPlayer").transform;
             }
             nav.enabled = false;
             lineList[currentLine] = roadLineScript.gameObject;

@@ -175,6 +175,10 @@ public static class CityWorld
         p.pistolMan.isHavePistol = true;
         GameObject pistol;
         p.pistolMan.bullet = PistolWithBullet(p.pistolMan.transform, p.pistolMan.distanceStartShoot, out pistol);
+        // WalkinPersonScript.SetShoot pushes its bullet by the bullet's own body.
+        Rigidbody bulletBody = p.pistolMan.bullet.AddComponent<Rigidbody>();
+        bulletBody.isKinematic = true;
+        bulletBody.useGravity = false;
         p.pistolMan.pistol = pistol;
         p.pistolMan.bulletPosition = Obj("PoliceBulletPosition", pistol.transform);
         p.pistolMan.pistolForTake = Pickup("PistolForTake", p.pistolMan.transform, "Pistol");

@@ -371,6 +371,10 @@ public class CarTests
         }
         Assert.Equal(bodyScale, blow.body.transform.localScale);
         Assert.True(car.GetComponent<BoxCollider>().enabled);
+        foreach (GameObject wheel in blow.wheelList)
+        {
+            Assert.True(wheel.GetComponent<WheelCarScript>().enabled);   // off while blown up
+        }
         Host.Step();                                        // the parts' bodies go at the end of the frame
         foreach (GameObject part in parts)
         {

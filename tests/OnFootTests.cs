@@ -165,6 +165,15 @@ public class OnFootTests
         Host.Run(1.5f);
         Assert.Equal("6", ammo.text);
         Assert.Equal(85, car.currentCarHealth);
+
+        // With nothing in sight the aim marker stays where the last target put it.
+        RectTransform aim = Play.Get<RectTransform>("PistolAim");
+        Player().position = new Vector3(300f, 0f, 300f);
+        Host.Run(0.5f);
+        Vector2 mark = aim.anchoredPosition;
+        Assert.NotEqual(Vector2.zero, mark);
+        Host.Run(1f);
+        Assert.Equal(mark, aim.anchoredPosition);
         Assert.Empty(Host.Errors);
     }
 

@@ -51,6 +51,7 @@ public class WorldTests
 
         Assert.True(pistolMan.pistol.activeSelf);
         Assert.Equal(80, PlayerScript.currentHealth);        // a bullet costs 20
+        Assert.False(pistolMan.GetComponent<Rigidbody>().isKinematic);   // the shot pushes the bullet, not him
         Assert.Empty(Host.Errors);
     }
 
