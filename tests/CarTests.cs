@@ -4,7 +4,7 @@ using UnityStandardAssets.Vehicles.Car;
 using Xunit;
 
 /// <summary>
-/// Jobs 9 to 15: the wanted level, stealing and entering a car, driving, running people and zombies
+/// The wanted level, stealing and entering a car, driving, running people and zombies
 /// over, leaving the car, the tank, and car damage. Cars in the city: "ParkedCar" (stealable, 8 m
 /// south-east of the start, facing north) with its drive twin "ParkedCarDrive", and the "Tank"
 /// (8 m south-west) with "TankDrive".

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The player on foot: walk and run, the clock, fists, weapons, shooting, damage and death (jobs 2 to 7).</summary>
+/// <summary>The player on foot: walk and run, the clock, fists, weapons, shooting, damage and death.</summary>
 public class OnFootTests
 {
     static Transform Player()

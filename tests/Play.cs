@@ -53,7 +53,7 @@ public static class Play
                     if (first)
                     {
                         object value = f.GetValue(null);
-                        startValues[f] = value is Array array ? array.Clone() : value is IList list ? (object)new ArrayList(list) : value;
+                        startValues[f] = value is Array array ? array.Clone() : value is IList list ? new ArrayList(list) : value;
                     }
                     else
                     {

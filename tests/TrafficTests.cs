@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Lanes, lane points and wheels (issue 4), through the start's city: the ring road at ±64 with
+/// Lanes, lane points and wheels, through the start's city: the ring road at ±64 with
 /// the avenue "RoadM" at x = 24 (the road lane nearest the player's start), the crossroad "RoadN2"
 /// that RoadM leads into, and the sidewalk ring at ±16.
 /// </summary>

@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 17 (pedestrians' reactions), 20 (bullets), 23 (buildings), 25 (markers), 27 (map), 29 (ads)
-/// and 30 (exit), each set going from its start in the start's scenes.
+/// Pedestrians' reactions, bullets, buildings, markers, the map, ads and exit, each set going from
+/// its start in the start's scenes.
 /// </summary>
 public class WorldTests
 {
@@ -17,7 +17,7 @@ public class WorldTests
         player.LookAt(person.transform.position);
     }
 
-    // 17: pedestrians
+    // Pedestrians
 
     [Fact]
     public void AStruckPedestrianFightsBack()
@@ -111,7 +111,7 @@ public class WorldTests
         Assert.Empty(Host.Errors);
     }
 
-    // 20: bullets
+    // Bullets
 
     [Fact]
     public void APistolShotInTheZombieLevelFiresARaycastBulletThatDamagesAZombieAndLeavesItsHitEffect()
@@ -151,7 +151,7 @@ public class WorldTests
         Assert.Empty(Host.Errors);
     }
 
-    // 23: buildings
+    // Buildings
 
     [Fact]
     public void ABuildingDoorTakesThePlayerInAndOut()
@@ -195,7 +195,7 @@ public class WorldTests
         Assert.Empty(Host.Errors);
     }
 
-    // 25: markers
+    // Markers
 
     [Fact]
     public void TheArrowOverTheFinalDoorBlinksWhileTheDoorIsVisible()
@@ -277,7 +277,7 @@ public class WorldTests
         Assert.True(arrow.up.x > 0.5f);
     }
 
-    // 27: map
+    // Map
 
     [Fact]
     public void TheMapZoomsStepByStepKeepsThePadsPanInBoundsAndResets()
@@ -348,7 +348,7 @@ public class WorldTests
         Assert.Empty(Host.Errors);
     }
 
-    // 29: ads
+    // Ads
 
     [Fact]
     public void AtTheAdTimeAnAdShowsTheMenuAndClosesBackToTheGame()
@@ -367,7 +367,7 @@ public class WorldTests
         Assert.Empty(Host.Errors);
     }
 
-    // 30: exit
+    // Exit
 
     [Fact]
     public void ExitAppEndsThePlayerLoop()

@@ -2,8 +2,11 @@ using UnityEngine;
 using UnityStandardAssets.Vehicles.Car;
 using Xunit;
 
-/// <summary>The four mends in place (issue 6), each through the start's city.</summary>
-public class MendTests
+/// <summary>
+/// A fleeing pedestrian's lane change, the minimap drawn each frame, the braking on leaving a car
+/// and the trigger zones, each through the start's city.
+/// </summary>
+public class FleeMinimapBrakingAndZoneTests
 {
     [Fact]
     public void APedestrianFleeingWithThePlayerPastItsLaneEndTakesTheLaneBefore()
