@@ -47,7 +47,7 @@ public class CarPlayerScript : MonoBehaviour {
 			carStrike=GetComponent<AudioSource>();
 		}
 		
-		carControl=(gameObject.GetComponent<CarController>() as CarController);
+		carControl=gameObject.GetComponent<CarController>();
 		
 		player=GameObject.Find("MainPlayer");
 	}

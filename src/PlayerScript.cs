@@ -488,7 +488,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         }
         
         currentHealth -= 10;
-        healthSlider.value = (float)currentHealth / 100.0f;
+        healthSlider.value = currentHealth / 100.0f;
         animControll.SetTrigger("Slip");
         
         if (currentHealth <= levelHealthForMessageHelp && !isTextImageMessageHelpShowen)
@@ -1406,7 +1406,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
 
     public void UpdateHealthSlider()
     {
-        healthSlider.value = (float)currentHealth / 100.0f;
+        healthSlider.value = currentHealth / 100.0f;
     }
 
     /// <summary>
@@ -1418,12 +1418,12 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
 
         // Blood height varies between 1.5 and about 1.63 using the throttle timestamp, for
         // variety.
-        bloodParticleSystem.transform.position = this.transform.position + new Vector3(0, 1.5f + (float)(time % 3) / 15, 0) - transformDamage.forward * 0.15f;
+        bloodParticleSystem.transform.position = this.transform.position + new Vector3(0, 1.5f + (time % 3) / 15, 0) - transformDamage.forward * 0.15f;
         bloodParticleSystem.transform.LookAt(transformDamage.parent.parent);
         bloodParticleSystem.Play();
 
         currentHealth -= 20;
-        healthSlider.value = (float)currentHealth / 100.0f;
+        healthSlider.value = currentHealth / 100.0f;
         if (currentHealth <= 0)
         {
             StartCoroutine(TakeDead(transformDamage));
@@ -1457,7 +1457,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         this.GetComponent<Rigidbody>().AddForce(-this.transform.forward * 400.0f, ForceMode.Impulse);
         strikeAudio.Play();
         currentHealth -= 10;
-        healthSlider.value = (float)currentHealth / 100.0f;
+        healthSlider.value = currentHealth / 100.0f;
         // Death needs health below 0. Exactly 0 stays alive, but the joystick is still re-enabled
         // by the >= 0 check further down.
         if (currentHealth < 0)
@@ -1565,7 +1565,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         }
         strikeAudio.Play();
 
-        healthSlider.value = (float)currentHealth / 100.0f;
+        healthSlider.value = currentHealth / 100.0f;
         if (currentHealth < 0)
         {
             StartCoroutine(TakeDead(null));
@@ -3785,7 +3785,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
 
             strikeAudio.Play();
             currentHealth -= 25;
-            healthSlider.value = (float)currentHealth / 100.0f;
+            healthSlider.value = currentHealth / 100.0f;
             if (currentHealth < 0)
             {
                 StartCoroutine(TakeDead(transformHelicopter));
@@ -3801,7 +3801,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         {
             strikeAudio.Play();
             currentHealth -= 25;
-            healthSlider.value = (float)currentHealth / 100.0f;
+            healthSlider.value = currentHealth / 100.0f;
             if (currentHealth < 0)
             {
                 StartCoroutine(TakeDead(transformHelicopter));
