@@ -60,22 +60,19 @@ public class CarPlayerScript : MonoBehaviour {
 		if(carNavScript._IsReadyForGanged){
 			if(MissionNumber>0&&!isTakenMission){
 				if(MissionNumber==8){
-					GameControllerScript gameCont=GameObject.Find("GameController").GetComponent<GameControllerScript>();
-					gameCont.SetNextWayPoint(10);
+					GameObject.Find("GameController").GetComponent<GameControllerScript>().SetNextWayPoint(10);
 					isTakenMission=true;
 					MissionCarHealth=100;
 				}
 				
 				if(MissionNumber==18){
-					GameControllerScript gameCont=GameObject.Find("GameController").GetComponent<GameControllerScript>();
-					gameCont.SetNextWayPoint(26);
+					GameObject.Find("GameController").GetComponent<GameControllerScript>().SetNextWayPoint(26);
 					isTakenMission=true;
 					MissionCarHealth=100;
 				}
 				
 				if(MissionNumber==21){
-					GameControllerScript gameCont=GameObject.Find("GameController").GetComponent<GameControllerScript>();
-					gameCont.SetNextWayPoint(34);
+					GameObject.Find("GameController").GetComponent<GameControllerScript>().SetNextWayPoint(34);
 					isTakenMission=true;
 					MissionCarHealth=10000;
 				}

@@ -46,8 +46,7 @@ public class DollarPackScript : MonoBehaviour {
     public IEnumerator TakeMoney(Collider other) {
         yield return new WaitForSeconds(0.5f);
 		// Assumes the collider tagged Player carries a PlayerScript.
-		PlayerScript playerScript = other.gameObject.GetComponent<PlayerScript>();
-		playerScript.UpdateTextMoney(moneyQuantity, true);
+		other.gameObject.GetComponent<PlayerScript>().UpdateTextMoney(moneyQuantity, true);
         gameObject.SetActive(false);
         // gameScript is optional; without it, picking up the pack does not advance the waypoint.
         if(gameScript != null)

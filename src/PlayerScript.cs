@@ -1226,8 +1226,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
     public void SetRadarCarPoint()
     {
         RadarCarScript.trackedObjects.Clear();
-        GameObject[] searchPoint = GameObject.FindGameObjectsWithTag("CarRadarPoint");
-        foreach (GameObject point in searchPoint)
+        foreach (GameObject point in GameObject.FindGameObjectsWithTag("CarRadarPoint"))
         {
             if(Vector3.Distance(this.transform.position, point.transform.position) < 30)
             {
@@ -1621,8 +1620,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
     {
         if (isToCar)
         {
-            Image[] controlJoystick = canvasControl.GetComponentsInChildren<Image>();
-            foreach (Image contrIm in controlJoystick)
+            foreach (Image contrIm in canvasControl.GetComponentsInChildren<Image>())
             {
                 if (contrIm.gameObject.tag == "CarControl")
                 {
@@ -1681,9 +1679,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
             GetComponent<CapsuleCollider>().enabled = false;
             GetComponent<Rigidbody>().useGravity = false;
             GetComponent<Rigidbody>().isKinematic = true;
-            SkinnedMeshRenderer[] lSkin = GetComponentsInChildren<SkinnedMeshRenderer>();
-
-            foreach (SkinnedMeshRenderer item in lSkin)
+            foreach (SkinnedMeshRenderer item in GetComponentsInChildren<SkinnedMeshRenderer>())
             {
                 item.enabled = false;
             }
@@ -1731,8 +1727,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         }
         else
         {
-            Image[] controlJoystick = canvasControl.GetComponentsInChildren<Image>();
-            foreach (Image contrIm in controlJoystick)
+            foreach (Image contrIm in canvasControl.GetComponentsInChildren<Image>())
             {
                 if (contrIm.gameObject.tag == "CarControl")
                 {
@@ -1767,9 +1762,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
             GetComponent<Rigidbody>().useGravity = true;
             GetComponent<Rigidbody>().isKinematic = false;
 
-            SkinnedMeshRenderer[] lSkin = GetComponentsInChildren<SkinnedMeshRenderer>();
-
-            foreach (SkinnedMeshRenderer item in lSkin)
+            foreach (SkinnedMeshRenderer item in GetComponentsInChildren<SkinnedMeshRenderer>())
             {
                 item.enabled = true;
             }
@@ -1813,8 +1806,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         if (_IsCarControll)
         {
             pointForStopCars = _CarGangedForDrive.transform;
-            Image[] controlJoystick = canvasControl.GetComponentsInChildren<Image>();
-            foreach (Image contrIm in controlJoystick)
+            foreach (Image contrIm in canvasControl.GetComponentsInChildren<Image>())
             {
                 if (contrIm.gameObject.tag == "CarControl")
                 {
@@ -1852,8 +1844,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         else
         {
             pointForStopCars = this.gameObject.transform;
-            Image[] controlJoystick = canvasControl.GetComponentsInChildren<Image>();
-            foreach (Image contrIm in controlJoystick)
+            foreach (Image contrIm in canvasControl.GetComponentsInChildren<Image>())
             {
                 if (contrIm.gameObject.tag == "CarControl")
                 {
@@ -2107,8 +2098,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
             yield return new WaitForSeconds(1.5f);
         }
 
-            CarScript[] _list = cars.GetComponentsInChildren<CarScript>();
-        foreach (CarScript car in _list)
+        foreach (CarScript car in cars.GetComponentsInChildren<CarScript>())
         {
             car.positionPlayer = destinationT;
 
@@ -2193,8 +2183,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
                     StartCoroutine(SeatInTankAnimation());
 
                     TankBullet = _CarGangedForDrive.GetComponentInChildren<TankShoot>();
-                    GameObject tankHead = TankBullet.tankHeadObject;
-                    touchPadBarrelTankScript.axisX.directTransform = tankHead.transform;
+                    touchPadBarrelTankScript.axisX.directTransform = TankBullet.tankHeadObject.transform;
 
                     WalkinPersonScript.distanceStartRunAway = 100;
                 }
@@ -2487,8 +2476,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
 
         joystickScript.enabled = false;
 
-        GameObject cameraPointW = GameObject.Find("WaypointTargetObject");
-        mainCamera.transform.position = cameraPointW.transform.position;
+        mainCamera.transform.position = GameObject.Find("WaypointTargetObject").transform.position;
         mainCamera.transform.LookAt(this.transform);
 
         yield return new WaitForSeconds(0.9f);
@@ -2658,8 +2646,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
 
         joystickScript.enabled = false;
 
-        GameObject cameraPointW = GameObject.Find("WaypointTargetObject");
-        mainCamera.transform.position = cameraPointW.transform.position;
+        mainCamera.transform.position = GameObject.Find("WaypointTargetObject").transform.position;
         mainCamera.transform.LookAt(_CarGangedForDrive.transform);
 
         yield return new WaitForSeconds(0.5f);
@@ -2786,9 +2773,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         
         animControll.SetTrigger("ExitCar");
 
-        SkinnedMeshRenderer[] lSkin = GetComponentsInChildren<SkinnedMeshRenderer>();
-
-        foreach (SkinnedMeshRenderer item in lSkin)
+        foreach (SkinnedMeshRenderer item in GetComponentsInChildren<SkinnedMeshRenderer>())
         {
             item.enabled = true;
         }
@@ -2800,8 +2785,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         this.transform.position = this.transform.position + this.transform.forward * 0.1f;
 
         
-        GameObject cameraPointW = GameObject.Find("WaypointTargetObject");
-        mainCamera.transform.position = cameraPointW.transform.position;
+        mainCamera.transform.position = GameObject.Find("WaypointTargetObject").transform.position;
         mainCamera.transform.LookAt(_CarGangedForDrive.transform);
         
 
@@ -2962,9 +2946,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
 
         animControll.SetTrigger("JumpDown");
 
-        SkinnedMeshRenderer[] lSkin = GetComponentsInChildren<SkinnedMeshRenderer>();
-
-        foreach (SkinnedMeshRenderer item in lSkin)
+        foreach (SkinnedMeshRenderer item in GetComponentsInChildren<SkinnedMeshRenderer>())
         {
             item.enabled = true;
         }
@@ -2975,8 +2957,7 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         this.transform.Rotate(new Vector3(0, -90f, 0));
 
 
-        GameObject cameraPointW = GameObject.Find("WaypointTargetObject");
-        mainCamera.transform.position = cameraPointW.transform.position;
+        mainCamera.transform.position = GameObject.Find("WaypointTargetObject").transform.position;
         mainCamera.transform.LookAt(_CarGangedForDrive.transform);
         
 

@@ -1169,8 +1169,7 @@ public class WalkinPersonScript : MonoBehaviour
                 // converts every living "Enemy" as well.
                 GetComponent<WalkinPersonScript>().enabled = false;
             }
-            GameObject[] people = GameObject.FindGameObjectsWithTag("Enemy");
-            foreach (GameObject person in people)
+            foreach (GameObject person in GameObject.FindGameObjectsWithTag("Enemy"))
             {
                 if (person.GetComponent<WalkinPersonScript>() && !person.GetComponent<WalkinPersonScript>().isDead)
                 {

@@ -268,8 +268,7 @@ public static class CityScene
         ps.radarCarCamera = Obj("RadarCarCamera", pt, new Vector3(0f, 60f, 0f));
         ps.radarCarCamera.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
         ps.radarCarCamera.AddComponent<Camera>();
-        GameObject mapPlayerMarker = Mesh("MapPlayerMarker", pt, new Vector3(0f, 100f, 0f));
-        mapPlayerMarker.transform.localScale = new Vector3(20f, 20f, 0.5f);
+        Mesh("MapPlayerMarker", pt, new Vector3(0f, 100f, 0f)).transform.localScale = new Vector3(20f, 20f, 0.5f);
         Mesh("BackSprite", pt, new Vector3(0f, -10.3f, 0f)).tag = "BackSprite";
         ps.playerFakeTransform = Obj("PlayerFake", null, start).transform;
 
@@ -314,8 +313,7 @@ public static class CityScene
         core.arrow = arrow;
         ps.carSppedText = Text("CarSpeedText", hud).gameObject;
         ps._CarFuelSlider = Ui("CarFuelSlider", hud);
-        Slider fuel = Ui("FuelSlider", ps._CarFuelSlider.transform).AddComponent<Slider>();
-        fuel.value = 1f;
+        Ui("FuelSlider", ps._CarFuelSlider.transform).AddComponent<Slider>().value = 1f;
         Img("MenuButton", hud);                                        // GameController.SwitchToMenuMain
 
         // The touch controls. Images are switched by their tags when the player gets in or out of a car.

@@ -128,8 +128,7 @@ public static class CityWorld
         for (int i = 0; i < 3; i++)
         {
             Transform pair = Obj("MissionCar" + missions[i] + "Pair", cars, missionSpots[i]).transform;
-            CarScript nav = NavCar("MissionCar" + missions[i], pair, Vector3.zero);
-            DriveCar("MissionCar" + missions[i] + "Drive", pair, Vector3.zero, nav).MissionNumber = missions[i];
+            DriveCar("MissionCar" + missions[i] + "Drive", pair, Vector3.zero, NavCar("MissionCar" + missions[i], pair, Vector3.zero)).MissionNumber = missions[i];
         }
 
         // Police cars that the wanted level calls in; off until then.
@@ -201,8 +200,7 @@ public static class CityWorld
         }
 
         GameObject pack = Mesh("DollarPack", city, new Vector3(-36f, 0.5f, 0f));
-        BoxCollider packCollider = pack.AddComponent<BoxCollider>();
-        packCollider.isTrigger = true;
+        pack.AddComponent<BoxCollider>().isTrigger = true;
         p.dollarPack = pack.AddComponent<DollarPackScript>();
         p.dollarPack._needKillGangsters = p.gangsters;
         GameObject controller = GameObject.Find("GameController");
@@ -232,8 +230,7 @@ public static class CityWorld
     {
         GameObject go = Obj(name, parent, position, "Untagged", "Building");
         go.AddComponent<MeshRenderer>();
-        BoxCollider box = go.AddComponent<BoxCollider>();
-        box.size = new Vector3(8f, 10f, 8f);
+        go.AddComponent<BoxCollider>().size = new Vector3(8f, 10f, 8f);
         return go;
     }
 
@@ -342,8 +339,7 @@ public static class CityWorld
         for (int i = 0; i < 4; i++)
         {
             GameObject wheel = Mesh(wheelNames[i], t, wheelPositions[i]);
-            WheelCarScript wheelScript = wheel.AddComponent<WheelCarScript>();
-            wheelScript._IsFrontWheel = i < 2;
+            wheel.AddComponent<WheelCarScript>()._IsFrontWheel = i < 2;
             CapsuleCollider capsule = wheel.AddComponent<CapsuleCollider>();
             capsule.radius = 0.35f;
             capsule.height = 0.7f;

@@ -14,8 +14,7 @@ public static class ZombieScene
         PlayerScript ps = core.playerScript;
         core.gameController.wayPoints = new GameObject[0];
 
-        GameObject level = Obj("ZombieLevel", null, Vector3.zero);
-        Transform t = level.transform;
+        Transform t = Obj("ZombieLevel", null, Vector3.zero).transform;
 
         // The player's world fields: no traffic here, so a car root with one parked car, the helicopter, the
         // zones and a police car that stay off unless the wanted level calls them.
@@ -98,8 +97,7 @@ public static class ZombieScene
         capsule.center = new Vector3(0f, 1f, 0f);
         capsule.radius = 0.4f;
         capsule.height = 1.8f;
-        NavMeshAgent agent = go.AddComponent<NavMeshAgent>();
-        agent.stoppingDistance = 1f;
+        go.AddComponent<NavMeshAgent>().stoppingDistance = 1f;
         Rigidbody body = go.AddComponent<Rigidbody>();
         body.isKinematic = true;
         body.useGravity = false;
@@ -109,8 +107,7 @@ public static class ZombieScene
         Obj("ZombieMesh", t).AddComponent<SkinnedMeshRenderer>();
         GameObject head = Obj("Head", t, new Vector3(0f, 1.7f, 0.1f));
         head.AddComponent<AudioSource>();
-        GameObject bite = Obj("BiteStrike", t, new Vector3(0f, 1.3f, 0.8f), "BiteStrike", "Ignore Raycast");
-        SphereCollider biteCollider = bite.AddComponent<SphereCollider>();
+        SphereCollider biteCollider = Obj("BiteStrike", t, new Vector3(0f, 1.3f, 0.8f), "BiteStrike", "Ignore Raycast").AddComponent<SphereCollider>();
         biteCollider.isTrigger = true;
         biteCollider.radius = 0.3f;
 

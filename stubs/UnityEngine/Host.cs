@@ -253,8 +253,7 @@ namespace UnityEngine
             try
             {
                 object[] args = m.GetParameters().Length == 1 ? new[] { arg } : null;
-                object result = m.Invoke(mb, args);
-                if (result is IEnumerator routine)
+                if (m.Invoke(mb, args) is IEnumerator routine)
                 {
                     mb.StartCoroutine(routine);
                 }
