@@ -11,12 +11,12 @@ public class AimDistance
     public Vector3 position3d = new Vector3(0,0,0);
     public float distance = -1;
 
-    public AimDistance(Vector3 pos3d, float dist, bool isC, bool isPol)
+    public AimDistance(Vector3 pos3d, float dist, bool isCar, bool isPolice)
     {
         position3d = pos3d;
         distance = dist;
-        isCar = isC;
-        isPolice = isPol;
+        this.isCar = isCar;
+        this.isPolice = isPolice;
     }
 
     public AimDistance()

@@ -735,8 +735,8 @@ public class CarScript : MonoBehaviour
 								{
 									currentPoint=0;//			текущую точку обратно на ноль, начинаем доро	гу сначала
 									IsOnCrossRoad=true;//		это на юзаетсятак или иначе перекресток засчиатн
-									int randomNumOfRoads=currentRoadLine.finishRoadLineList.Count;//  сколько у дороги конечных указателей может быть(того, куда ехать машине или человеку, если случайная дорога - это конечный путь дороги)
-									if(randomNumOfRoads>0)//				есть конечные указатели для трасс 
+									int finishRoadCount=currentRoadLine.finishRoadLineList.Count;//  сколько у дороги конечных указателей может быть(того, куда ехать машине или человеку, если случайная дорога - это конечный путь дороги)
+									if(finishRoadCount>0)//				есть конечные указатели для трасс 
 									{
 										if(currentNextRoadLine!=null)//		есть следующия дорога уже назначенная и надо её присвоить , иначе тоненькие линии навигации, не красивенько
 										{
@@ -745,7 +745,7 @@ public class CarScript : MonoBehaviour
 										}
 										else//		нету следующей
 										{
-											currentRoadLine=currentRoadLine.finishRoadLineList[UnityEngine.Random.Range(0,randomNumOfRoads)];//	выбираем новую дорогу(траекторию полностью)											
+											currentRoadLine=currentRoadLine.finishRoadLineList[UnityEngine.Random.Range(0,finishRoadCount)];//	выбираем новую дорогу(траекторию полностью)											
 										}
 										points=currentRoadLine.pointList;//			ставим список точек новой дороге
 									}
@@ -1311,14 +1311,14 @@ public class CarScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// isWheelsStopped holds the last value applied, so wheel scripts are touched only when the
+	/// wheelScriptsEnabled holds the last value applied, so wheel scripts are touched only when the
 	/// state really changes.
 	/// </summary>
 	private void SetWheelScriplts(bool value)//	установить скрипты на колесах фары
 	{		
-		if(_IsHaveWheel&&isWheelsStopped!=value)//	есть колеса и состояние они изменились относительно переменной
+		if(_IsHaveWheel&&wheelScriptsEnabled!=value)//	есть колеса и состояние они изменились относительно переменной
 		{
-			isWheelsStopped=value;//	ставим значение то что уже знаем
+			wheelScriptsEnabled=value;//	ставим значение то что уже знаем
 			foreach(WheelCarScript wheelScript in wheels)
 			{
 				wheelScript.enabled=value;//	выключаем или включаем скрипты у колес фар зачем то
@@ -1328,7 +1328,7 @@ public class CarScript : MonoBehaviour
 	/// <summary>
 	/// Starts as true, so the SetWheelScriplts(false) call in Start does disable the wheels.
 	/// </summary>
-	private bool isWheelsStopped = true;		// Ну и фикс скачка, срабатывающий разных случаях в дарма
+	private bool wheelScriptsEnabled = true;		// Ну и фикс скачка, срабатывающий разных случаях в дарма
 	//============================================================
 	private void TurnWheels(Transform watchPoint, bool withDelay)//	повернуть передние колеса
 	{

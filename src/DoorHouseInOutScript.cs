@@ -31,7 +31,7 @@ public class DoorHouseInOutScript : MonoBehaviour {
                 if(camera) {
                     camera.GetComponent<Camera>().useOcclusionCulling = false;
                 }
-#region UseOcclusion
+#region Talkings
                 // Door numbers map to dialogue scenes; numbers not listed here start no dialogue
                 // but still teleport.
                 if(doorNumberInGameMission == 1) {

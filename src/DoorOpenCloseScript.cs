@@ -5,10 +5,10 @@ public class DoorOpenCloseScript : MonoBehaviour
 {
 
     /// <summary>
-    /// Static, so all doors share one doorStatus and one isOpenning value.
+    /// Static, so all doors share one doorStatus and one isMoving value.
     /// </summary>
     public static bool doorStatus;
-    public static bool isOpenning = true;
+    public static bool isMoving = true;
 
     private float doorCloseAngle = 0.0f;
     /// <summary>
@@ -38,7 +38,7 @@ public class DoorOpenCloseScript : MonoBehaviour
 
     public IEnumerator moveDoor(Quaternion dest)
     {
-        isOpenning = true;
+        isMoving = true;
         while (Quaternion.Angle(transform.localRotation, dest) > 0)
         {
             // t = deltaTime * 100 is about 1.67 at 60 fps; Slerp clamps it to 1, so the door
@@ -48,7 +48,7 @@ public class DoorOpenCloseScript : MonoBehaviour
         }
         // Flips the value set by OpenDoor or CloseDoor once the move finishes.
         doorStatus = !doorStatus;
-        isOpenning = false;
+        isMoving = false;
 
         yield return null;
     }

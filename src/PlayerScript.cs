@@ -1364,9 +1364,9 @@ public class PlayerScript : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         }
     }
 
-    void Damage(Transform transform)
+    void Damage(Transform transformDamage)
     {
-        StartCoroutine(TakeDamageFromJab(transform));
+        StartCoroutine(TakeDamageFromJab(transformDamage));
     }
 
     /// <summary>

@@ -184,13 +184,13 @@ public class TrafficController : MonoBehaviour {
             int arrayRoadLineLength = RoadLineScriptList.GetLength(0);
             // Coin flip between measuring lane ends and lane starts. While driving, only lane
             // starts not behind the player count.
-            bool isBackStartQuadramit = true;
+            bool isFromLaneEnd = true;
             if (Random.Range(0, 2) > 0) {
-                isBackStartQuadramit = false;
+                isFromLaneEnd = false;
             }
 
             if (PlayerScript._IsCarControll) {
-                isBackStartQuadramit = false;
+                isFromLaneEnd = false;
                 for (int i = 0; i < arrayRoadLineLength; i++) {
                     if (!IsBehindPoint(RoadLineScriptList[i].pointList[0], PlayerTransform, 0)) {
                         distance = Vector3.Distance(RoadLineScriptList[i].pointList[0].position, PlayerTransform.position);
@@ -202,7 +202,7 @@ public class TrafficController : MonoBehaviour {
                 }
             } else {
                 for (int i = 0; i < arrayRoadLineLength; i++) {
-                    if (isBackStartQuadramit) {
+                    if (isFromLaneEnd) {
                         distance = Vector3.Distance(RoadLineScriptList[i].pointList[RoadLineScriptList[i].pointList.GetLength(0) - 1].position, PlayerTransform.position);
                     } else {
                         distance = Vector3.Distance(RoadLineScriptList[i].pointList[0].position, PlayerTransform.position);
@@ -220,8 +220,8 @@ public class TrafficController : MonoBehaviour {
                 // the car goes onto a random predecessor lane, with the nearest lane passed as the
                 // second argument.
                 if ((currentDistance < CarScript.distanceStartVisibleMesh) && RoadLineScriptList[nearestRoadLineID].startRoadLineList.Count > 0) {
-                    if (!isBackStartQuadramit && CarScript.distanceStartVisibleMesh >= Vector3.Distance(RoadLineScriptList[nearestRoadLineID].pointList[0].position, PlayerTransform.position)
-                        || isBackStartQuadramit && CarScript.distanceStartVisibleMesh >= Vector3.Distance(RoadLineScriptList[nearestRoadLineID].pointList[0].position, PlayerTransform.position)) {
+                    if (!isFromLaneEnd && CarScript.distanceStartVisibleMesh >= Vector3.Distance(RoadLineScriptList[nearestRoadLineID].pointList[0].position, PlayerTransform.position)
+                        || isFromLaneEnd && CarScript.distanceStartVisibleMesh >= Vector3.Distance(RoadLineScriptList[nearestRoadLineID].pointList[0].position, PlayerTransform.position)) {
                         int random = Random.Range(0, RoadLineScriptList[nearestRoadLineID].startRoadLineList.Count);
                         for (int i = 0; i < arrayRoadLineLength; i++) {
                             if (RoadLineScriptList[nearestRoadLineID].startRoadLineList[random].Equals(RoadLineScriptList[i])) {
@@ -248,13 +248,13 @@ public class TrafficController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Compares the raw dot product with angle, so angle is a length-scaled threshold, not degrees.
+    /// Compares the raw dot product with dotThreshold, a length-scaled threshold, not degrees.
     /// With forward (0,0,1) and a point 10 units behind, the dot is -10 &lt; 0, so it returns true.
     /// </summary>
-    public static bool IsBehindPoint(Transform point, Transform player, float angle) {
+    public static bool IsBehindPoint(Transform point, Transform player, float dotThreshold) {
         Vector3 fwd = player.TransformDirection(Vector3.forward);
         Vector3 toOther = point.position - player.position;
-        if (Vector3.Dot(fwd, toOther) < angle) {
+        if (Vector3.Dot(fwd, toOther) < dotThreshold) {
             return true;
         } 
         return false;

@@ -136,13 +136,13 @@ public class TrafficPeopleController : MonoBehaviour {
             int nearestRoadLineID = 0;
             int nextNearestRoadLineID = -1;
             int arrayRoadLineLength = RoadLineScriptList.GetLength(0);
-            bool isBackStartQuadramit = true;
+            bool isFromLaneEnd = true;
             if (Random.Range(0, 2) > 0) {
-                isBackStartQuadramit = false;
+                isFromLaneEnd = false;
             }
 
             if (PlayerScript._IsCarControll) {
-                isBackStartQuadramit = false;
+                isFromLaneEnd = false;
                 for (int i = 0; i < arrayRoadLineLength; i++) {
                     if (!TrafficController.IsBehindPoint(RoadLineScriptList[i].pointList[0], PlayerTransform, 0)) {
                         distance = Vector3.Distance(RoadLineScriptList[i].pointList[0].position, PlayerTransform.position);
@@ -154,7 +154,7 @@ public class TrafficPeopleController : MonoBehaviour {
                 }
             } else {
                 for (int i = 0; i < arrayRoadLineLength; i++) {
-                    if (isBackStartQuadramit) {
+                    if (isFromLaneEnd) {
                         distance = Vector3.Distance(RoadLineScriptList[i].pointList[RoadLineScriptList[i].pointList.GetLength(0) - 1].position, PlayerTransform.position);
                     } else {
                         distance = Vector3.Distance(RoadLineScriptList[i].pointList[0].position, PlayerTransform.position);
@@ -172,8 +172,8 @@ public class TrafficPeopleController : MonoBehaviour {
                     // Without back start, the predecessor lane is used whenever the nearest point
                     // is in range. With back start, it also requires the lane start to be within
                     // visible-mesh range.
-                    if (!isBackStartQuadramit
-                        || isBackStartQuadramit && WalkinPersonScript.distanceStartVisibleMesh >= Vector3.Distance(RoadLineScriptList[nearestRoadLineID].pointList[0].position, PlayerTransform.position)) {
+                    if (!isFromLaneEnd
+                        || isFromLaneEnd && WalkinPersonScript.distanceStartVisibleMesh >= Vector3.Distance(RoadLineScriptList[nearestRoadLineID].pointList[0].position, PlayerTransform.position)) {
                         int random = Random.Range(0, RoadLineScriptList[nearestRoadLineID].startRoadLineList.Count);
                         for (int i = 0; i < arrayRoadLineLength; i++) {
                             if (RoadLineScriptList[nearestRoadLineID].startRoadLineList[random].Equals(RoadLineScriptList[i])) {

@@ -54,9 +54,9 @@ public class ZombieScript : MonoBehaviour
     /// Starting at -10 makes the first Time.time comparison pass at once, so the first check
     /// happens on the first frame.
     /// </summary>
-    private float lastCheck = -10f;
-    private float lastChaseInterval = -10f;
-    private float lastWander = -10f;
+    private float nextCheckTime = -10f;
+    private float chaseEndTime = -10f;
+    private float nextWanderTime = -10f;
     private Vector3 lastKnownPos = Vector3.zero;
 
     void Start()
@@ -88,13 +88,13 @@ public class ZombieScript : MonoBehaviour
             // A body being eaten can be destroyed, which leaves player null. The reset clears the
             // eating state before a new target is searched.
             if (eatingBodie) { resetZombie(); }
-            GameObject ptest = GameObject.FindWithTag(playerTag);
+            GameObject playerObject = GameObject.FindWithTag(playerTag);
             GameObject body = GameObject.FindWithTag(bodiesTag);
             // Objects whose name contains "Clone" are never chased. The else branch destroys such
             // an object.
-            if (ptest != null && ptest.name.Contains("Clone") == false) 
+            if (playerObject != null && playerObject.name.Contains("Clone") == false) 
             {
-                player = ptest.transform;
+                player = playerObject.transform;
             }
             else if (eatBodies == true && body != null) 
             {
@@ -105,18 +105,17 @@ public class ZombieScript : MonoBehaviour
             else 
             {
                 doWanderFunctions();
-                if (ptest != null && ptest.name.Contains("Clone"))
+                if (playerObject != null && playerObject.name.Contains("Clone"))
                 {
-                    Destroy(ptest);
+                    Destroy(playerObject);
                 }
                 return;
             }
         }
-        // lastCheck holds the time of the next allowed check, not the time of the last one.
-        if (Time.time > lastCheck)
+        if (Time.time > nextCheckTime)
         {
             checkView();
-            lastCheck = Time.time + playerSearchInterval;
+            nextCheckTime = Time.time + playerSearchInterval;
         }
 
         if (eatingBodie == false)
@@ -125,7 +124,7 @@ public class ZombieScript : MonoBehaviour
             {
                 // When the chase window runs out, the zombie heads to the last seen position
                 // instead of tracking the player live.
-                if (Time.time > lastChaseInterval)
+                if (Time.time > chaseEndTime)
                 {
                     gotoLastKnown();
                 }
@@ -174,7 +173,7 @@ public class ZombieScript : MonoBehaviour
             {
                 resetZombie();
             }
-            if (Time.time > lastWander)
+            if (Time.time > nextWanderTime)
             {
                 // RequireReceiver logs an error if the wander manager has no getNewPos method.
                 // That method is expected to call setNewWanderPos back.
@@ -199,7 +198,7 @@ public class ZombieScript : MonoBehaviour
                 if (hit.collider.tag == playerTag)
                 {
                     chasePlayer();
-                    lastChaseInterval = Time.time + Random.Range(minChase, maxChase);
+                    chaseEndTime = Time.time + Random.Range(minChase, maxChase);
                 }
             }
         }
@@ -208,7 +207,7 @@ public class ZombieScript : MonoBehaviour
             if (meleeDistance() == true)
             {
                 chasePlayer();
-                lastChaseInterval = Time.time + Random.Range(minChase, maxChase);
+                chaseEndTime = Time.time + Random.Range(minChase, maxChase);
             }
         }
     }
@@ -311,7 +310,7 @@ public class ZombieScript : MonoBehaviour
         agent.Resume();
         // The next wander request comes a random minWander to maxWander seconds from now (5 to 20
         // by default).
-        lastWander = Time.time + Random.Range(minWander, maxWander);
+        nextWanderTime = Time.time + Random.Range(minWander, maxWander);
 
         playSound(audioClips[2], false, false, true, true);
     }
@@ -339,7 +338,7 @@ public class ZombieScript : MonoBehaviour
             {
                 resetZombie();
             }
-            if (Time.time > lastWander)
+            if (Time.time > nextWanderTime)
             {
                 wanderManager.SendMessage("getNewPos", this.gameObject, SendMessageOptions.RequireReceiver);
             }

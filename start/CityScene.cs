@@ -219,9 +219,9 @@ public static class CityScene
         capsule.center = new Vector3(0f, 0.9f, 0f);
         capsule.radius = 0.3f;
         capsule.height = 1.8f;
-        BoxCollider runBox = player.AddComponent<BoxCollider>();
-        runBox.center = new Vector3(0f, 0.9f, 0f);
-        runBox.size = new Vector3(0.4f, 1.2f, 0.4f);
+        BoxCollider bodyBox = player.AddComponent<BoxCollider>();
+        bodyBox.center = new Vector3(0f, 0.9f, 0f);
+        bodyBox.size = new Vector3(0.4f, 1.2f, 0.4f);
         SphereCollider strike = player.AddComponent<SphereCollider>();
         strike.isTrigger = true;
         strike.center = new Vector3(0f, 1.2f, 0.7f);
