@@ -64,7 +64,6 @@ public class CarScript : MonoBehaviour
 	//radar
 	public GameObject carRadarPoint;				//	точка для рада для быстрого доступа вобьекту карты(радара)
 	public bool _IsCarForMission;					//	это миссисонная машина, которую нельзя уже угнать и она только одна, хотя и безхозная
-	//labels okay
 	public GameObject highPolyMesh;					//	меш высокополигональный
 	public GameObject lowPolyMesh;					//	меш низкополигональный
 	public bool isNowLowPoly;						//	низкополигональный ли сейчас

@@ -11,7 +11,6 @@ public class DollarPackScript : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other) {
 		if(other.gameObject.tag == "Player" && !PlayerScript._IsCarControll) {
-#region NullExceptionFIX
             // Any gangster still alive blocks the pickup; the player can come back and retry once
             // all are dead.
             if(_needKillGangsters != null && _needKillGangsters.GetLength(0) > 0)
@@ -25,7 +24,6 @@ public class DollarPackScript : MonoBehaviour {
                     }
                 }
             }
-#endregion
 
             // Pickup is delayed through a coroutine; the pack stays active and visible during that
             // delay.
