@@ -138,7 +138,7 @@ public class LangMapMenuScript : MonoBehaviour
         {
             // Above 60 the view zooms in one step and the markers shrink by 1.2, undoing the 1.2
             // growth from SetMinus.
-            if (currentCameraView > 60f)
+            if (currentCameraView > defaultCameraView)
             {
                 currentCameraView -= 10f;
 
@@ -153,7 +153,7 @@ public class LangMapMenuScript : MonoBehaviour
             {
                 // At 60 or below the zoom stays at 60 and the marker scale is restored to exact
                 // values, which clears accumulated rounding.
-                currentCameraView = 60f;
+                currentCameraView = defaultCameraView;
 
                 currentLocation.transform.localScale = new Vector3(scaleX, scaleY, 0.5f);
                 targetLocation.transform.localScale = new Vector3(scaleX, scaleY, 0.5f);
