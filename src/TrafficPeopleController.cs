@@ -169,9 +169,9 @@ public class TrafficPeopleController : MonoBehaviour {
 
             if (currentDistance < minDistance) {
                 if ((currentDistance < WalkinPersonScript.distanceStartVisibleMesh) && RoadLineScriptList[nearestRoadLineID].startRoadLineList.Count > 0) {
-                    // Without back start, the predecessor lane is used whenever the nearest point
-                    // is in range. With back start, it also requires the lane start to be within
-                    // visible-mesh range.
+                    // Measuring from lane starts, the predecessor lane is used whenever the nearest
+                    // point is in range. Measuring from lane ends, it also requires the lane start
+                    // to be within visible-mesh range.
                     if (!isFromLaneEnd
                         || isFromLaneEnd && WalkinPersonScript.distanceStartVisibleMesh >= Vector3.Distance(RoadLineScriptList[nearestRoadLineID].pointList[0].position, PlayerTransform.position)) {
                         int random = Random.Range(0, RoadLineScriptList[nearestRoadLineID].startRoadLineList.Count);
